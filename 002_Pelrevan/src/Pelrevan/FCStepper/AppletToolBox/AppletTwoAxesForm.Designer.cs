@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
-using Pelrevan.FCStepper.CommandInterface;
+using CommandInterfaceFCStepper;
 using Pelrevan.FCStepper.AppletFormInterface;
 
 namespace Pelrevan.FCStepper.AppletToolBox

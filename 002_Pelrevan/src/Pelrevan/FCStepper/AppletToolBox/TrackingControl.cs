@@ -6,7 +6,6 @@ using System.Threading;
 using System.Globalization;
 using Pelrevan.FCStepper.AppletFormInterface;
 using Pelrevan.FCStepper.AppletFormHandler;
-using Pelrevan.FCStepper.AppletFormReaderWriter;
 
 namespace Pelrevan.FCStepper.AppletToolBox
 {
