@@ -1007,10 +1007,6 @@ namespace Pelrevan.FCStepper
                 // previous axis remain.
                 memorizePositionListBox1.Reseted();
                 memorizePositionListBox1.MemorizedPositionManager = m_memorizedPositionManager[axis - 1];
-                for (int i = 0; i < m_memorizedPositionManager[axis - 1].CurrentMemorizePositionsIndex; i++)
-                {
-                    memorizePositionListBox1.Insert(i, m_memorizedPositionManager[axis - 1].GetMemorizePosition(i));
-                }
             }
         }
 
