@@ -145,7 +145,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
         public JoystickControl()
         {
             // The counter frequency is read once at construction.
-            QueryPerformanceFrequency(out m_frequency);
+            m_frequency = System.Diagnostics.Stopwatch.Frequency;
             InitializeComponent();
             mouseEventManager = new MouseEventManager(panelPositionJoystick);
             ContextMenuStrip = new ContextMenuStrip();
@@ -656,9 +656,8 @@ namespace Pelrevan.FCStepper.AppletToolBox
 
         private void UpdatePanelLimits()
         {
-            // Index 0 holds the Y pixel and index 1 holds the X pixel. The switch below writes
-            // them crosswise to match.
-            int[] new_cursorPosition = new int[MAX_AXES] { m_positionRect.Y, m_positionRect.X };
+            // Index 0 holds the X pixel and index 1 holds the Y pixel, as the axes.
+            int[] new_cursorPosition = new int[MAX_AXES] { m_positionRect.X, m_positionRect.Y };
 
             m_positionRect.Height = CURSOR_HEIGHT * m_zoomPosition;
             m_positionRect.Width = CURSOR_WIDTH * m_zoomPosition;
@@ -689,10 +688,10 @@ namespace Pelrevan.FCStepper.AppletToolBox
                     switch (axis)
                     {
                         case 1:
-                            m_positionRect.X = new_cursorPosition[axis];
+                            m_positionRect.Y = new_cursorPosition[axis];
                             break;
                         case 0:
-                            m_positionRect.Y = new_cursorPosition[axis];
+                            m_positionRect.X = new_cursorPosition[axis];
                             break;
                     }
                 }
@@ -829,9 +828,10 @@ namespace Pelrevan.FCStepper.AppletToolBox
 
         public void StopJoystickMode()
         {
-            // A stop is sent only through the device on axis 0. This requires m_Device[0] to be
-            // non-null whenever the mode is stopped.
-            m_Device[0].StopMotion();
+            // A stop is sent to the device of every axis.
+            for (int i = 0; i < MAX_AXES; i++)
+                if (m_Device[i] != null)
+                    m_Device[i].StopMotion();
             for (int i = 0; i < MAX_AXES; i++)
                 m_currentJogValue[i] = 0;
             labelMessage.Text = string.Empty;
@@ -1042,6 +1042,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             {
                 drawRepere(e);
                 drawJoystickZones(e);
+                drawCurrentPosition(e);
                 drawJoystick(e);
             }
             catch (NullReferenceException)
