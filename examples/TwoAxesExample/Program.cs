@@ -17,7 +17,7 @@ namespace TwoAxesExample
 		const double TICK = 0.05; // s
 		private int m_axis;
 		private double m_left, m_right, m_position, m_velocity, m_target;
-		private bool m_toTarget, m_tracking;
+		private bool m_toTarget;
 		private string m_error = "@";
 		private Timer m_timer = new Timer();
 
@@ -72,7 +72,6 @@ namespace TwoAxesExample
 
 		private void SetTracking(bool tracking)
 		{
-			m_tracking = tracking;
 			if (ControllerStateChanged != null)
 				ControllerStateChanged(m_axis, string.Empty, tracking ? 0x46 : 0x32);
 		}
