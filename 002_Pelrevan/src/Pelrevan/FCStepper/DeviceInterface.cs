@@ -2042,6 +2042,7 @@ namespace Pelrevan.FCStepper
                     strErrorMessage = string.Format("{0} {1}: {2}",Resources.Error_In_Command, command, errString);
                 else
                     strErrorMessage = string.Format("{0} {1} ", Resources.Error_In_Command, command);
+                displayErrorMessage(strErrorMessage);
                 return false;
             }
             else
