@@ -1076,9 +1076,6 @@ namespace Pelrevan.FCStepper
                     m_memorizedPositionManager[i].ConfigurationString = GetMemorizedPositionsString(i);
                 }
 
-                axisComboBox.SelectedAxesString = m_configManager.Config.SelectedAddress.ControllerAddress;
-                selectedAxisComboBox.SelectedAxesString = m_configManager.Config.SelectedAddress.ControllerAddress;
-
                 // action done
                 InsertTextInStatusListBox(Pelrevan.FCStepper.StandAlone.Properties.Resources.Config_Save);
                 labelStatusBar.Text = Pelrevan.FCStepper.StandAlone.Properties.Resources.Config_Save;
