@@ -169,20 +169,13 @@ public class PagesTests
 		Ui.Stop(applet, launcher);
 	}
 
-	static IEnumerable<GridItem> Rows(GridItem item)
-	{
-		return item.GridItems.Cast<GridItem>().SelectMany(c => Rows(c).Prepend(c));
-	}
-
 	[Fact]
 	public void SetupSaveWritesTheGridAndAppliesPollingAndBufferDepth()
 	{
 		LaunchApplet launcher;
 		FCStepperApplet applet = Open("tabPageSetUp", out launcher);
 		var grid = Ui.Get<XmlViewer.XmlGrid>(applet, "m_xmlGridsetup");
-		GridItem root = grid.Controls.OfType<PropertyGrid>().Single().SelectedGridItem;
-		while (root.Parent != null) root = root.Parent;
-		var rows = Rows(root).Where(r => r.PropertyDescriptor != null).ToDictionary(r => r.Label);
+		var rows = Ui.Rows(grid);
 		Assert.Equal("100", rows["PollingInterval"].Value);
 		Assert.Equal("10", rows["BufferDepth"].Value);
 		var device = Ui.Get<DeviceInterface>(applet, "m_ConexDevice");

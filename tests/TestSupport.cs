@@ -100,6 +100,19 @@ static class Ui
 		return m == null ? "" : " " + m.GetValue(f);
 	}
 
+	/// <summary>The rows (attributes and leaf elements) that an XmlGrid shows, by label.</summary>
+	public static Dictionary<string, GridItem> Rows(XmlViewer.XmlGrid grid)
+	{
+		GridItem root = grid.Controls.OfType<PropertyGrid>().Single().SelectedGridItem;
+		while (root.Parent != null) root = root.Parent;
+		return Descendants(root).Where(r => r.PropertyDescriptor != null).ToDictionary(r => r.Label);
+	}
+
+	static IEnumerable<GridItem> Descendants(GridItem item)
+	{
+		return item.GridItems.Cast<GridItem>().SelectMany(c => Descendants(c).Prepend(c));
+	}
+
 	/// <summary>
 	/// Starts the program as a user does: the launcher's Discover, tick the simulated instrument,
 	/// Launch Applet. Returns the applet window it opened.

@@ -37,11 +37,6 @@ public class XmlViewerTests
 		Assert.Contains(bad, e.Message);
 	}
 
-	static System.Collections.Generic.IEnumerable<GridItem> All(GridItem g)
-	{
-		return g.GridItems.Cast<GridItem>().SelectMany(c => All(c).Prepend(c));
-	}
-
 	[Fact]
 	public void GridShowsFileAndSavesOnlyEditsTheSchemaAllows()
 	{
@@ -50,9 +45,7 @@ public class XmlViewerTests
 		var form = new Form();
 		form.Controls.Add(grid);
 		form.Show();
-		GridItem root = grid.Controls.OfType<PropertyGrid>().Single().SelectedGridItem;
-		while (root.Parent != null) root = root.Parent;
-		var rows = All(root).ToDictionary(g => g.Label);
+		var rows = Ui.Rows(grid);
 		Assert.Equal("1", rows["ControllerAddress"].Value);
 		GridItem delay = rows["Delay"];
 		Assert.Equal("100", delay.Value);
