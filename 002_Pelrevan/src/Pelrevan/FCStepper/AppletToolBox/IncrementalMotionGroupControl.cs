@@ -81,14 +81,15 @@ namespace Pelrevan.FCStepper.AppletToolBox
         }
 
         /// <summary>
-        /// Digits, control keys, '-' and one decimal separator of the current culture.
+        /// Digits, control keys, '-' and one decimal separator of the current culture; the target
+        /// entries of TargetMotionControl use it too.
         /// </summary>
-        private void textBoxStep_KeyPress(object sender, KeyPressEventArgs e)
+        internal static void NumericKeyPress(object sender, KeyPressEventArgs e)
         {
             string ds = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
             if (!char.IsControl(e.KeyChar) && !char.IsDigit(e.KeyChar) && e.KeyChar.ToString() != ds && e.KeyChar != '-')
                 e.Handled = true;
-            if (e.KeyChar.ToString() == ds && textBoxStep.Text.IndexOf(ds) > -1)
+            if (e.KeyChar.ToString() == ds && ((TextBox)sender).Text.IndexOf(ds) > -1)
                 e.Handled = true;
         }
 
@@ -134,7 +135,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             this.textBoxStep.Size = new System.Drawing.Size(80, 22);
             this.textBoxStep.TabIndex = 0;
             this.textBoxStep.TextChanged += new System.EventHandler(this.textBoxStep_TextChanged);
-            this.textBoxStep.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBoxStep_KeyPress);
+            this.textBoxStep.KeyPress += new System.Windows.Forms.KeyPressEventHandler(NumericKeyPress);
             // 
             // buttonMinus
             // 

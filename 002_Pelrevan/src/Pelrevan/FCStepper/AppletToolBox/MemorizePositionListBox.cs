@@ -87,16 +87,10 @@ namespace Pelrevan.FCStepper.AppletToolBox
         }
 
         /// <summary>
-        /// Shows a position at index. A position already listed is not listed twice, so
-        /// re-inserting the bound manager's entries leaves the list as it is.
+        /// Shows a position at index.
         /// </summary>
         public void Insert(int index, MemorizedPositionManager.MemorizePosition position)
         {
-            foreach (Entry entry in Items)
-            {
-                if (entry.Position == position)
-                    return;
-            }
             Items.Insert(index, new Entry(position));
         }
 

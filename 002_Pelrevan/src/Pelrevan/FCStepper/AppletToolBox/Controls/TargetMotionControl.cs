@@ -70,18 +70,6 @@ namespace Pelrevan.FCStepper.AppletToolBox.Controls
                 TargetChanged(this, EventArgs.Empty);
         }
 
-        /// <summary>
-        /// Digits, control keys, '-' and one decimal separator of the current culture.
-        /// </summary>
-        private void textBoxTarget_KeyPress(object sender, KeyPressEventArgs e)
-        {
-            string ds = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-            if (!char.IsControl(e.KeyChar) && !char.IsDigit(e.KeyChar) && e.KeyChar.ToString() != ds && e.KeyChar != '-')
-                e.Handled = true;
-            if (e.KeyChar.ToString() == ds && textBoxTarget.Text.IndexOf(ds) > -1)
-                e.Handled = true;
-        }
-
         #region Component Designer generated code
         private System.Windows.Forms.TextBox textBoxTarget;
         private System.Windows.Forms.Button buttonGo;
@@ -98,7 +86,7 @@ namespace Pelrevan.FCStepper.AppletToolBox.Controls
             this.textBoxTarget.Name = "textBoxTarget";
             this.textBoxTarget.TabIndex = 0;
             this.textBoxTarget.TextChanged += new System.EventHandler(this.textBoxTarget_TextChanged);
-            this.textBoxTarget.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBoxTarget_KeyPress);
+            this.textBoxTarget.KeyPress += new System.Windows.Forms.KeyPressEventHandler(IncrementalMotionGroupControl.NumericKeyPress);
             // 
             // buttonGo
             // 
