@@ -39,7 +39,7 @@ namespace Pelrevan.Communication.VCP
 			{ "AC", 10 }, { "BA", 0 }, { "BH", 0 }, { "FRM", 8 }, { "FRS", 0.01 }, { "HT", 0 }, { "JR", 0.05 },
 			{ "KI", 0 }, { "KP", 0 }, { "OH", 2 }, { "OT", 30 }, { "QIL", 1 }, { "SL", -25 }, { "SR", 25 }, { "VA", 5 }
 		};
-		private string m_id = "LS25-FC";
+		private string m_id = "SIM-STAGE";
 		private string m_state = "0A";
 		private char m_lastError = '@';
 		private double m_position;

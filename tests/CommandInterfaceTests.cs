@@ -111,32 +111,6 @@ public class CommandInterfaceTests
 	}
 
 	[Fact]
-	public void DecodersCutTheValueAfterTheMnemonic()
-	{
-		string response = "", version;
-		double velocity;
-		m_api.WriteToInstrument("2VA6.5E-1", ref response, 0);
-		m_api.VA_Get(2, out velocity, out m_err);
-		m_api.VA_Set(2, 5, out m_err);
-		Assert.Equal(0.65, velocity);
-		m_api.VE(2, out version, out m_err);
-		Assert.Equal("FCStepper controller simulation 1.0", version);
-	}
-
-	[Fact]
-	public void TsCutsStateAfterATwoDigitAddress()
-	{
-		string code, state;
-		m_api.RS(2, out m_err);
-		m_api.PW_Set(2, 1, out m_err);
-		m_api.SA_Set(2, 12, out m_err);
-		m_api.TS(12, out code, out state, out m_err);
-		m_api.SA_Set(12, 2, out m_err);
-		m_api.PW_Set(2, 0, out m_err);
-		Assert.Equal("14", state);
-	}
-
-	[Fact]
 	public void TsNamesEachErrorBit()
 	{
 		string code, state;

@@ -109,7 +109,7 @@ public class LauncherTests
 		Assert.Equal("FCStepper controller simulation 1.0", about["Controller version"]);
 		Assert.Equal("COM1", about["Instrument key"]);
 		Assert.Equal("FCStepper", about["Supported models"]);
-		Assert.Equal("LS25-FC", about["Axis 1"]);
+		Assert.Equal("SIM-STAGE", about["Axis 1"]);
 	}
 
 	[Fact]

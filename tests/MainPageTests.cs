@@ -185,7 +185,7 @@ public class MainPageTests : IDisposable
 		object steps = Ui.Get<IncrementalMotionGroupControl>(m_main, "groupBoxIMotion");
 		Type(steps, "textBoxStep", "30");
 		Click(steps, "buttonPlus");
-		Assert.Contains("Error in relative move", Status);
+		Assert.Contains("Error in command PR: C", Status);
 		Assert.True(RestsAt(0, 1000));
 	}
 

@@ -48,11 +48,11 @@ public class PagesTests
 			Ui.Wait(300);
 			Assert.True(Ui.Pump(() => Ui.Get<Button>(applet, "buttonDiscover").Enabled, 15000));
 		});
-		Assert.Equal("1: LS25-FC |2: LS25-FC ", Items(detected));
+		Assert.Equal("1: SIM-STAGE |2: SIM-STAGE ", Items(detected));
 
 		detected.SelectedIndex = 1;
 		Ui.Call(applet, "buttonAdd_Click");
-		Assert.Equal("1: LS25-FC |2: LS25-FC ", Items(selected));
+		Assert.Equal("1: SIM-STAGE |2: SIM-STAGE ", Items(selected));
 		Assert.Equal(Items(selected), Items(axis));
 		axis.SelectedIndex = 1;
 		Assert.Equal(2, device.ControllerAddress);
@@ -61,7 +61,7 @@ public class PagesTests
 		selected.SelectedIndex = 1;
 		Ui.Call(applet, "buttonDelete_Click");
 		axis.SelectedIndex = 0;
-		Assert.Equal("1: LS25-FC ", Items(selected));
+		Assert.Equal("1: SIM-STAGE ", Items(selected));
 		Assert.Equal(Items(selected), Items(axis));
 		Assert.Equal(1, device.ControllerAddress);
 		Ui.Stop(applet, launcher);

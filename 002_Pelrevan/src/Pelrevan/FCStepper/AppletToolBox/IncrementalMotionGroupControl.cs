@@ -52,9 +52,8 @@ namespace Pelrevan.FCStepper.AppletToolBox
                 double step = Convert.ToDouble(textBoxStep.Text.Trim(), CultureInfo.CurrentCulture.NumberFormat);
                 m_device.MoveRelative(direction * step);
                 // A move the controller refused shows in its error code (TE), not in the reply.
-                if (!m_device.CheckErrorInCommand(Properties.Resources.Error_Incremental_Move, Properties.Resources.Incremental_Move_Success,
-                        Properties.Resources.Incremental_Move_Success, Properties.Resources.CMD_PR) && form != null)
-                    form.InsertTextInStatusListBox(Properties.Resources.Error_Incremental_Move);
+                m_device.CheckErrorInCommand(Properties.Resources.Error_Incremental_Move, Properties.Resources.Incremental_Move_Success,
+                    Properties.Resources.Incremental_Move_Success, Properties.Resources.CMD_PR);
             }
             catch (Exception ex)
             {

@@ -1,13 +1,11 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Pelrevan.FCStepper.AppletToolBox
 {
     /// <summary>
     /// Drop-down list of a MemorizedPositionManager's positions, kept in step with the manager's
-    /// events. Choosing an entry goes to it (Goto); the context menu also renames, moves and
-    /// removes the selected entry through the manager.
+    /// events. Choosing an entry goes to it (Goto).
     /// </summary>
     public class MemorizePositionListBox : ComboBox
     {
@@ -29,17 +27,6 @@ namespace Pelrevan.FCStepper.AppletToolBox
         public MemorizePositionListBox()
         {
             DropDownStyle = ComboBoxStyle.DropDownList;
-            ContextMenuStrip = new ContextMenuStrip();
-            ContextMenuStrip.Items.Add("Go to", null, delegate { m_manager.Goto(SelectedIndex); });
-            ContextMenuStrip.Items.Add("Rename...", null, delegate { RenameSelected(); });
-            ContextMenuStrip.Items.Add("Move up", null, delegate { MoveSelected(-1); });
-            ContextMenuStrip.Items.Add("Move down", null, delegate { MoveSelected(1); });
-            ContextMenuStrip.Items.Add("Remove", null, delegate { m_manager.Remove(SelectedIndex); });
-            // The menu acts on the selected entry, so it opens only when there is one.
-            ContextMenuStrip.Opening += delegate(object sender, System.ComponentModel.CancelEventArgs e)
-            {
-                e.Cancel = (m_manager == null || SelectedIndex < 0);
-            };
         }
 
         /// <summary>
@@ -115,48 +102,6 @@ namespace Pelrevan.FCStepper.AppletToolBox
             base.OnSelectionChangeCommitted(e);
             if (m_manager != null && SelectedIndex >= 0)
                 m_manager.Goto(SelectedIndex);
-        }
-
-        private void MoveSelected(int offset)
-        {
-            int newIndex = SelectedIndex + offset;
-            if (newIndex >= 0 && newIndex < Items.Count)
-            {
-                m_manager.Move(SelectedIndex, newIndex);
-                SelectedIndex = newIndex;
-            }
-        }
-
-        private void RenameSelected()
-        {
-            int index = SelectedIndex;
-            using (Form dialog = new Form())
-            {
-                TextBox textBoxName = new TextBox();
-                Button buttonOk = new Button();
-                textBoxName.Text = m_manager.GetMemorizePosition(index).Name;
-                textBoxName.Dock = DockStyle.Top;
-                buttonOk.Text = "OK";
-                buttonOk.DialogResult = DialogResult.OK;
-                buttonOk.Dock = DockStyle.Bottom;
-                dialog.Text = "Rename";
-                dialog.FormBorderStyle = FormBorderStyle.FixedDialog;
-                dialog.StartPosition = FormStartPosition.CenterParent;
-                dialog.MinimizeBox = false;
-                dialog.MaximizeBox = false;
-                dialog.ClientSize = new Size(240, 56);
-                dialog.Controls.Add(textBoxName);
-                dialog.Controls.Add(buttonOk);
-                dialog.AcceptButton = buttonOk;
-                if (dialog.ShowDialog(this) == DialogResult.OK)
-                {
-                    // ';' separates the fields of the stored configuration string, so a name
-                    // cannot hold it.
-                    string name = textBoxName.Text.Replace(";", string.Empty).Trim();
-                    if (name != string.Empty)
-                        m_manager.Rename(index, name);
-                }
-            }
         }
     }
 }
