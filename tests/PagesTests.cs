@@ -120,7 +120,9 @@ public class PagesTests
 		FCStepperApplet applet = Open("tabPageDiagnostics", out launcher);
 		var response = Ui.Get<RichTextBox>(applet, "richTextBoxResponse");
 		var history = Ui.Get<ListBox>(applet, "listBoxCommandHistory");
-		Type(applet, "1VE");
+		var command = Ui.Get<TextBox>(applet, "textBoxCommand");
+		command.Text = "1VE";
+		Ui.Call(command, "OnKeyPress", new KeyPressEventArgs('\r'));
 		Type(applet, "1XY12");
 		Type(applet, "1PA100");
 		Assert.Contains("FCStepper>>1VE\nFCStepper<<1VE FCStepper controller simulation 1.0", response.Text.Replace("\r", ""));
@@ -131,6 +133,12 @@ public class PagesTests
 		Ui.Call(applet, "buttonClear_Click");
 		Assert.Empty(history.Items);
 		Assert.Equal("", response.Text);
+		// Enter on another page sends nothing.
+		command.Text = "1VE";
+		var tabs = Ui.Get<TabControl>(applet, "tabControl");
+		tabs.SelectedTab = Ui.Get<TabPage>(applet, "tabPageAbout");
+		Ui.Call(tabs, "OnKeyPress", new KeyPressEventArgs('\r'));
+		Assert.Empty(history.Items);
 		Ui.Stop(applet, launcher);
 	}
 

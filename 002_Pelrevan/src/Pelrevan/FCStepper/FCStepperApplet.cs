@@ -2345,6 +2345,7 @@ namespace Pelrevan.FCStepper
             this.tabControl.Controls.Add(this.tabPageDiagnostics);
             this.tabControl.Selected += new System.Windows.Forms.TabControlEventHandler(this.tabControl_Selected);
             this.tabControl.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.tabControl_KeyPress);
+            this.textBoxCommand.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.tabControl_KeyPress);
             this.tabControl.Controls.SetChildIndex(this.tabPageDiagnostics, 0);
             this.tabControl.Controls.SetChildIndex(this.tabPageAddress, 0);
             this.tabControl.Controls.SetChildIndex(this.tabPageParameters, 0);
