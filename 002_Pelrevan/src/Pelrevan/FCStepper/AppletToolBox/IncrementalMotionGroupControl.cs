@@ -46,7 +46,6 @@ namespace Pelrevan.FCStepper.AppletToolBox
         {
             if (m_device == null)
                 return;
-            IAppletBaseForm form = FindForm() as IAppletBaseForm;
             try
             {
                 double step = Convert.ToDouble(textBoxStep.Text.Trim(), CultureInfo.CurrentCulture.NumberFormat);
@@ -57,6 +56,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             }
             catch (Exception ex)
             {
+                IAppletBaseForm form = FindForm() as IAppletBaseForm;
                 if (form != null)
                     form.InsertTextInStatusListBox(Properties.Resources.Error_Incremental_Move + " " + ex.Message);
             }
