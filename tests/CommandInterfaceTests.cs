@@ -61,6 +61,9 @@ public class CommandInterfaceTests
 		Assert.Equal(FCStepper.SUCCESS, m_api.AC_Set(2, 2.5, out m_err));
 		Assert.Equal(FCStepper.SUCCESS, m_api.AC_Get(2, out acceleration, out m_err));
 		Assert.Equal(2.5, acceleration);
+		string disableState;
+		Assert.Equal(FCStepper.SUCCESS, m_api.MM_Get(2, out disableState, out m_err));
+		Assert.Matches("^[01]$", disableState);
 	}
 
 	[Fact]

@@ -2702,12 +2702,11 @@ private void decodeStringFromResponse(string command, string response, out strin
 		{
 			if (m_logData != null)
 				m_logData.Trace(m_logSource, string.Format("{0} {1} => {2} {3}", m_getResourceCmdStr, command, m_getResourceResponseStr, response));
-			// The value starts after the first occurrence of the command's last character.
-			// Example: for "1AC" the response "1AC0.5" splits at 'C', leaving "0.5". If that
-			// character also appears earlier in the response, the split happens too early.
-			int iIndex = response.IndexOf(command[command.Length - 1]);
+			// The value starts right after the command's echo. Example: for "1MM" the response
+			// "1MM1" leaves "1".
+			int iIndex = response.IndexOf(command);
 			if (iIndex >= 0)
-				response = response.Substring(iIndex + 1, response.Length - iIndex - 1);
+				response = response.Substring(iIndex + command.Length);
 			// Only leading white space is removed. The value is passed on as-is after the split
 			// character.
 			strValue = response.TrimStart();
@@ -2721,10 +2720,9 @@ private void decodeStringFromResponse(string command, string response, out strin
 }
 private void decodeDoubleFromResponse(string command, string response, out double dblValue)
 {
-	// This decoder falls back to 0.0, not double.MinValue, when the response is empty or cannot be
-	// parsed. A caller therefore gets 0.0 and SUCCESS together when parsing fails, because the
-	// exception is only logged.
-	dblValue = 0.0;
+	// double.MinValue is the fallback when the response is empty or cannot be parsed, so a failed
+	// parse is not taken for a real zero reading. The exception is only logged.
+	dblValue = double.MinValue;
 	try
 	{
 		if (response.Length > 0)

@@ -24,8 +24,10 @@ namespace CommandInterfaceExample
 			}
 
 			string version;
+			string disableState;
 			api.VE(1, out version, out err);
-			Console.WriteLine("Address 1: {0}", version);
+			api.MM_Get(1, out disableState, out err);
+			Console.WriteLine("Address 1: {0}, disable state {1}", version, disableState);
 
 			// Home, then wait until the state leaves 1E (homing)
 			api.OR(1, out err);
