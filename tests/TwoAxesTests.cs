@@ -94,6 +94,8 @@ public class TwoAxesTests
 			form.Show();
 			tracking.initializeInterface(TrackingControl.X, x);
 			tracking.initializeInterface(TrackingControl.Y, y);
+			// A starting sensibility of 0 shows the whole stage, as 1 does
+			tracking.SetParameters(0, 0.001, 0.001, 20, 20, 0.01, false, false);
 			tracking.LoadMouseConfiguration(Mouse());
 			Panel panel = Ui.Get<Panel>(tracking, "panelPositionTracking");
 

@@ -175,7 +175,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 				return m_zoomPosition;
 			}
 			// Zoom level z gives precision 1/2^(z-1). z=1 gives 1 (whole stage), z=3 gives 0.25
-			// and z=20 gives about 1.9e-6. Values above 20 are clamped, and negative values fall
+			// and z=20 gives about 1.9e-6. Values above 20 are clamped, and values below 1 fall
 			// back to 1.
 			set
 			{
@@ -183,7 +183,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 				
                 if (m_zoomPosition > ZOOM_LEVEL_MAX)
 					m_zoomPosition = ZOOM_LEVEL_MAX;
-                if (m_zoomPosition < 0)
+                if (m_zoomPosition < DEFAULT_ZOOM_POSITION)
 					m_zoomPosition = DEFAULT_ZOOM_POSITION;
 
 				double precision = 1.0 / Math.Pow(ZOOM_STEP, m_zoomPosition - DEFAULT_ZOOM_POSITION);
