@@ -67,6 +67,9 @@ public class TwoAxesTests
 			int memorized = 0;
 			joystick.MemorizeCurrentPosition += delegate { memorized++; };
 			Panel panel = Ui.Get<Panel>(joystick, "panelPositionJoystick");
+			Label label = Ui.Get<Label>(joystick, "labelMessage");
+			bool offUiThread = false;
+			label.TextChanged += delegate { offUiThread |= label.InvokeRequired; };
 
 			Press(panel, MouseButtons.Left);
 			Assert.True(Ui.Pump(() => Ui.Get<bool>(joystick, "m_isJoystickPositionMode")));
@@ -77,6 +80,9 @@ public class TwoAxesTests
 			Press(panel, MouseButtons.Middle);
 			Press(panel, MouseButtons.Right);
 
+			// The jog worker has ended before the stop is sent, and touched the label only on the UI thread
+			Assert.False(Ui.Get<System.Threading.Thread>(joystick, "m_threadJoystickPosition").IsAlive);
+			Assert.False(offUiThread);
 			Assert.Equal(1, memorized);
 			Assert.Equal(0, x.Velocity);
 			Assert.Equal(0, y.Velocity);

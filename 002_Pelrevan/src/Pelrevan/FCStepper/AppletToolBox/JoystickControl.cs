@@ -70,7 +70,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 
         #region members
         //For Joystick mode
-        private bool m_isJoystickPositionMode;
+        private volatile bool m_isJoystickPositionMode;
         private Thread m_threadJoystickPosition;
         private int m_joystickTempo = TEMPO;
 
@@ -819,6 +819,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 
         public void StartJoystickMode()
         {
+            m_isJoystickPositionMode = true;
             m_threadJoystickPosition = new Thread(Joystick);
             m_threadJoystickPosition.Priority = ThreadPriority.AboveNormal;
             m_threadJoystickPosition.IsBackground = true;
@@ -842,10 +843,9 @@ namespace Pelrevan.FCStepper.AppletToolBox
         {
             //Controller Axis mask affectation
             string error = string.Empty;
-            // The loop runs on a background thread until MoveModeStop clears this flag. The flag
-            // is checked again before every device call, refresh and sleep, so a stop request is
-            // seen within one pass.
-            m_isJoystickPositionMode = true;
+            // The loop runs on a background thread until MoveModeStop clears this flag, which
+            // StartJoystickMode sets before the thread starts. The flag is checked again before
+            // every device call, refresh and sleep, so a stop request is seen within one pass.
             while (m_isJoystickPositionMode)
             {
                 for (int axis = 0; axis < MAX_AXES && m_isJoystickPositionMode; axis++)
@@ -859,14 +859,18 @@ namespace Pelrevan.FCStepper.AppletToolBox
                         error = m_Device[axis].ExecuteGetErrorCommand();
                     }
                 }
-                // This label, and the panel invalidation called below, are touched from the worker
-                // thread rather than the UI thread.
-                labelMessage.Text = "(" + m_currentJogValue[0].ToString(
-                    m_strPrecisionFormat, CultureInfo.CurrentCulture.NumberFormat) + " ; "
-                    + m_currentJogValue[1].ToString(m_strPrecisionFormat,
-                    CultureInfo.CurrentCulture.NumberFormat) + ")";
-                if (m_isJoystickPositionMode)
+                // The label and the panel are updated on the UI thread; an update that arrives
+                // after the stop is dropped.
+                BeginInvoke(new MethodInvoker(delegate
+                {
+                    if (!m_isJoystickPositionMode)
+                        return;
+                    labelMessage.Text = "(" + m_currentJogValue[0].ToString(
+                        m_strPrecisionFormat, CultureInfo.CurrentCulture.NumberFormat) + " ; "
+                        + m_currentJogValue[1].ToString(m_strPrecisionFormat,
+                        CultureInfo.CurrentCulture.NumberFormat) + ")";
                     RefreshPanelPositionJoystick();
+                }));
                 if (m_isJoystickPositionMode)
                     Thread.Sleep(m_joystickTempo);
             }
@@ -913,9 +917,10 @@ namespace Pelrevan.FCStepper.AppletToolBox
 
         private void MoveModeStop(object sender, MouseEventArgs e)
         {
-            // The flag is cleared before StopJoystickMode so the worker loop stops issuing
-            // MoveJogging before the stop command is sent.
+            // The flag is cleared and the worker ended before StopJoystickMode, so no MoveJogging
+            // follows the stop command.
             m_isJoystickPositionMode = false;
+            m_threadJoystickPosition.Join();
             m_mousePositionCurrent.X = m_CENTERPoint.X;
             m_mousePositionCurrent.Y = m_CENTERPoint.Y;
             panelPositionJoystick.Invalidate();
@@ -1087,6 +1092,14 @@ namespace Pelrevan.FCStepper.AppletToolBox
         {
             RefreshPanel();
             m_alreadyLoaded = true;
+        }
+
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            // Closing the window while jogging leaves jog mode: the worker ends and the axes stop.
+            if (m_isJoystickPositionMode)
+                MoveModeStop(this, new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0));
+            base.OnHandleDestroyed(e);
         }
         #endregion
 
