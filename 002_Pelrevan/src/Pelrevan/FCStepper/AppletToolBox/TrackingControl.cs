@@ -52,7 +52,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 		//attribute
 		private IAppletBaseForm m_formInterface;
         private ITrackingDeviceInterface[] m_Device = new ITrackingDeviceInterface[MAX_AXES];
-		private bool m_isTrackingPositionMode; 
+		private volatile bool m_isTrackingPositionMode; 
 		private Thread m_threadTrackingPosition; 
 		private string m_strPrecisionFormat = STR_FORMAT_DOUBLE;
 		private bool m_isRefreshing = false;
@@ -1125,6 +1125,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                 if (m_Device[axe] != null)
                     m_Device[axe].ActivateTrackingMode();
 
+            m_isTrackingPositionMode = true;
             m_threadTrackingPosition = new Thread(TrackPosition);
             m_threadTrackingPosition.IsBackground = true;
             m_threadTrackingPosition.Start();
@@ -1148,7 +1149,6 @@ namespace Pelrevan.FCStepper.AppletToolBox
 		/// </summary>
 		private void TrackPosition(object obj)
 		{
-            m_isTrackingPositionMode = true;
 			while (m_isTrackingPositionMode)
 			{
                 for (int axis = 0; axis < MAX_AXES; axis++)
@@ -1162,7 +1162,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                     }
                 }
 
-				RefreshPanelPositionTracking();
+				BeginInvoke(new MethodInvoker(RefreshPanelPositionTracking));
 				Thread.Sleep(trackingTempo);
 			}
 		}
@@ -1279,6 +1279,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 			Cursor.Clip = Rectangle.Empty;
 
 			StopTrackPosition();
+			m_threadTrackingPosition.Join();
 
             AddRemoveEnterExitPositionTracking(m_mouseConfiguration, m_isTrackingPositionMode);
 
@@ -1511,6 +1512,17 @@ namespace Pelrevan.FCStepper.AppletToolBox
 
             if (m_isLoaded)
                 RefreshPanel();
+		}
+
+		/// <summary>
+		/// Closing the window while tracking leaves tracking mode: the loop ends and the devices
+		/// leave tracking mode.
+		/// </summary>
+		protected override void OnHandleDestroyed(EventArgs e)
+		{
+			if (m_isTrackingPositionMode)
+				MoveModeStop(this, new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0));
+			base.OnHandleDestroyed(e);
 		}
 
 		/// <summary>
