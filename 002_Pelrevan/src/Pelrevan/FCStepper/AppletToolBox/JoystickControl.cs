@@ -380,13 +380,11 @@ namespace Pelrevan.FCStepper.AppletToolBox
                 }
                 else if (!m_bShowAxis[0])
                 {
-                    e.Graphics.DrawLine(myPen, m_MIN[1], m_CENTERPoint.Y - SCALE_LENGTH,
-                        m_MAX[1], m_CENTERPoint.Y + SCALE_LENGTH);
+                    e.Graphics.DrawLine(myPen, m_CENTERPoint.X, m_MIN[1], m_CENTERPoint.X, m_MAX[1]);
                 }
                 else if (!m_bShowAxis[1])
                 {
-                    e.Graphics.DrawLine(myPen, m_CENTERPoint.X - SCALE_LENGTH, m_MIN[0],
-                        m_CENTERPoint.X + SCALE_LENGTH, m_MAX[0]);
+                    e.Graphics.DrawLine(myPen, m_MIN[0], m_CENTERPoint.Y, m_MAX[0], m_CENTERPoint.Y);
                 }
                 myPen.Dispose();
             }
@@ -410,6 +408,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             {
                 SolidBrush mySolidBrush = new SolidBrush(System.Drawing.Color.Black);
                 e.Graphics.FillEllipse(mySolidBrush, m_positionRect);
+                mySolidBrush.Dispose();
             }
             catch (OverflowException)
             {
@@ -456,6 +455,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             m_joystickRect.Height = 12;
             m_joystickRect.Width = 12;
             e.Graphics.FillEllipse(mySolidBrush, m_joystickRect);
+            mySolidBrush.Dispose();
             myPen.Dispose();
         }
 

@@ -763,6 +763,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 			{ 
 				SolidBrush p = new SolidBrush(Color.Black);
 				e.Graphics.FillEllipse(p, m_positionRect);
+				p.Dispose();
 			} 
 			catch (System.OverflowException) 
 			{ 
@@ -951,7 +952,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                     RefreshPanel();
 				}
 			}
-			else if (nb <= 0 && (m_precisionPurcent[0] < PRECISION_MAX || m_precisionPurcent[1] < PRECISION_MIN))
+			else if (nb <= 0 && (m_precisionPurcent[0] < PRECISION_MAX || m_precisionPurcent[1] < PRECISION_MAX))
 			{
                 ZoomPosition = ZoomPosition + nb;
 				RefreshPanel();
