@@ -52,7 +52,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 		//attribute
 		private IAppletBaseForm m_formInterface;
         private ITrackingDeviceInterface[] m_Device = new ITrackingDeviceInterface[MAX_AXES];
-		private bool m_isTrackingPositionMode; 
+		private volatile bool m_isTrackingPositionMode; 
 		private Thread m_threadTrackingPosition; 
 		private string m_strPrecisionFormat = STR_FORMAT_DOUBLE;
 		private bool m_isRefreshing = false;
@@ -175,7 +175,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 				return m_zoomPosition;
 			}
 			// Zoom level z gives precision 1/2^(z-1). z=1 gives 1 (whole stage), z=3 gives 0.25
-			// and z=20 gives about 1.9e-6. Values above 20 are clamped, and negative values fall
+			// and z=20 gives about 1.9e-6. Values above 20 are clamped, and values below 1 fall
 			// back to 1.
 			set
 			{
@@ -183,7 +183,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 				
                 if (m_zoomPosition > ZOOM_LEVEL_MAX)
 					m_zoomPosition = ZOOM_LEVEL_MAX;
-                if (m_zoomPosition < 0)
+                if (m_zoomPosition < DEFAULT_ZOOM_POSITION)
 					m_zoomPosition = DEFAULT_ZOOM_POSITION;
 
 				double precision = 1.0 / Math.Pow(ZOOM_STEP, m_zoomPosition - DEFAULT_ZOOM_POSITION);
@@ -763,6 +763,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 			{ 
 				SolidBrush p = new SolidBrush(Color.Black);
 				e.Graphics.FillEllipse(p, m_positionRect);
+				p.Dispose();
 			} 
 			catch (System.OverflowException) 
 			{ 
@@ -951,7 +952,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                     RefreshPanel();
 				}
 			}
-			else if (nb <= 0 && (m_precisionPurcent[0] < PRECISION_MAX || m_precisionPurcent[1] < PRECISION_MIN))
+			else if (nb <= 0 && (m_precisionPurcent[0] < PRECISION_MAX || m_precisionPurcent[1] < PRECISION_MAX))
 			{
                 ZoomPosition = ZoomPosition + nb;
 				RefreshPanel();
@@ -1125,6 +1126,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                 if (m_Device[axe] != null)
                     m_Device[axe].ActivateTrackingMode();
 
+            m_isTrackingPositionMode = true;
             m_threadTrackingPosition = new Thread(TrackPosition);
             m_threadTrackingPosition.IsBackground = true;
             m_threadTrackingPosition.Start();
@@ -1148,7 +1150,6 @@ namespace Pelrevan.FCStepper.AppletToolBox
 		/// </summary>
 		private void TrackPosition(object obj)
 		{
-            m_isTrackingPositionMode = true;
 			while (m_isTrackingPositionMode)
 			{
                 for (int axis = 0; axis < MAX_AXES; axis++)
@@ -1162,7 +1163,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                     }
                 }
 
-				RefreshPanelPositionTracking();
+				BeginInvoke(new MethodInvoker(RefreshPanelPositionTracking));
 				Thread.Sleep(trackingTempo);
 			}
 		}
@@ -1279,6 +1280,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 			Cursor.Clip = Rectangle.Empty;
 
 			StopTrackPosition();
+			m_threadTrackingPosition.Join();
 
             AddRemoveEnterExitPositionTracking(m_mouseConfiguration, m_isTrackingPositionMode);
 
@@ -1511,6 +1513,17 @@ namespace Pelrevan.FCStepper.AppletToolBox
 
             if (m_isLoaded)
                 RefreshPanel();
+		}
+
+		/// <summary>
+		/// Closing the window while tracking leaves tracking mode: the loop ends and the devices
+		/// leave tracking mode.
+		/// </summary>
+		protected override void OnHandleDestroyed(EventArgs e)
+		{
+			if (m_isTrackingPositionMode)
+				MoveModeStop(this, new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0));
+			base.OnHandleDestroyed(e);
 		}
 
 		/// <summary>
