@@ -206,14 +206,21 @@ public class MainPageTests : IDisposable
 		Home();
 		SetUpCycle("2", "200");
 		Stopwatch clock = Stopwatch.StartNew();
+		// The cycle's worker thread touches the window only through Invoke.
+		Control.CheckForIllegalCrossThreadCalls = true;
 		Click(m_cyclic, "buttonCyclic");
 		Assert.True(Ui.Pump(() => Loop == "1/2"));
 		Assert.True(Ui.Pump(() => !CycleInProgress, 15000));
+		Control.CheckForIllegalCrossThreadCalls = false;
 		// Five moves, each followed by the dwell.
 		Assert.True(clock.ElapsedMilliseconds >= 5 * 200);
 		Assert.Equal("2/2", Loop);
 		Assert.True(Ui.Pump(() => Status.Contains("2 cycle(s) complete")));
 		Assert.True(RestsAt(0.3));
+		// A cycle count that the key filter lets through but that does not parse is reported.
+		Type(m_cyclic, "textBoxLoop", "-");
+		Click(m_cyclic, "buttonCyclic");
+		Assert.True(Ui.Pump(() => !CycleInProgress && Status.Any(s => s.StartsWith("Error in move to target"))));
 	}
 
 	[Fact]

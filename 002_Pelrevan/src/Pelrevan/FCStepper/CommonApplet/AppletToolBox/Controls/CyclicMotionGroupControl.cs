@@ -131,77 +131,83 @@ namespace Pelrevan.FCStepper.CommonApplet.AppletToolBox.Controls
             return true;
         }
         /// <summary>
-        /// Runs on the worker thread. Convert throws on text it cannot parse, and an exception here
-        /// leaves polling stopped and m_startCycle set.
+        /// Runs on the worker thread. Text that Convert cannot parse ends the cycle with an error in
+        /// the status list.
         /// </summary>
         private void StartCycle(object targetMotion)
         {
-            m_startCycle = true;
-            bool bReadyToMove = true;
-            int loopNumber = Convert.ToInt32(textBoxLoop.Text.Trim(), CultureInfo.CurrentCulture.NumberFormat);
-            int dwellTime = 0;
-            // The dwell is the larger of the polling interval and the typed value, e.g. a 100 ms
-            // interval with "500" typed gives 500 ms.
-            dwellTime = Device.PollingInterval; //We will use this time 2 times one at 0 loops and one time between two motion
-            if (dwellTime < Convert.ToInt32(textBoxTempoTime.Text, CultureInfo.CurrentCulture.NumberFormat))
-                dwellTime = Convert.ToInt32(textBoxTempoTime.Text, CultureInfo.CurrentCulture.NumberFormat);
-            UpdateCurrentLoopTextbox(string.Empty);
-            // Polling must stop before the first move because cyclicCommand itself queries state
-            // and position.
-            Device.StopPolling();
-
-            // The button image is set from this worker thread directly, not through Invoke.
-            buttonCyclic.Image = Pelrevan.FCStepper.StandAlone.Properties.Resources.CycleStop;
-
-            Device.ExecuteGetErrorCommand();
-            #region First Command
-            // The first move to target 1 does not count as a cycle; each numbered cycle below then
-            // goes to target 2 and back to target 1.
-            bReadyToMove = cyclicCommand(0, targetMotionControl1.Target.Trim());
-            if (dwellTime > 0)
-                Thread.Sleep(dwellTime);
-            #endregion
-            #region All followwing commands
-            // m_startCycle is checked before each of the two moves, so a stop takes effect only
-            // after the move and dwell that are under way finish.
-            for (int i = 1; i <= loopNumber; i++)
+            try
             {
-                if (m_startCycle && bReadyToMove)
-                {
-                    string temp = i.ToString() + "/" + loopNumber.ToString();
-                    UpdateCurrentLoopTextbox(temp);
-                    bReadyToMove = cyclicCommand(i, targetMotionControl2.Target.Trim());
-                    if (dwellTime > 0)
-                        Thread.Sleep(dwellTime);
-                }
-                else
-                {
-                    if (m_formInterface.ConexLog != null) m_formInterface.ConexLog.Info(m_formInterface.LogSource, m_formInterface.GetString("Motion_Stop"));
-                    m_formInterface.StatusBarText = m_formInterface.GetString("Motion_Stop");
-                    break;
-                }
+                bool bReadyToMove = true;
+                int loopNumber = Convert.ToInt32(textBoxLoop.Text.Trim(), CultureInfo.CurrentCulture.NumberFormat);
+                int dwellTime = 0;
+                // The dwell is the larger of the polling interval and the typed value, e.g. a 100 ms
+                // interval with "500" typed gives 500 ms.
+                dwellTime = Device.PollingInterval; //We will use this time 2 times one at 0 loops and one time between two motion
+                if (dwellTime < Convert.ToInt32(textBoxTempoTime.Text, CultureInfo.CurrentCulture.NumberFormat))
+                    dwellTime = Convert.ToInt32(textBoxTempoTime.Text, CultureInfo.CurrentCulture.NumberFormat);
+                UpdateCurrentLoopTextbox(string.Empty);
+                // Polling must stop before the first move because cyclicCommand itself queries state
+                // and position.
+                Device.StopPolling();
 
-                if (m_startCycle && bReadyToMove)
+                // The button image is set on the UI thread through Invoke.
+                buttonCyclic.Invoke(new MethodInvoker(delegate { buttonCyclic.Image = Pelrevan.FCStepper.StandAlone.Properties.Resources.CycleStop; }));
+
+                Device.ExecuteGetErrorCommand();
+                #region First Command
+                // The first move to target 1 does not count as a cycle; each numbered cycle below then
+                // goes to target 2 and back to target 1.
+                bReadyToMove = cyclicCommand(0, targetMotionControl1.Target.Trim());
+                if (dwellTime > 0)
+                    Thread.Sleep(dwellTime);
+                #endregion
+                #region All followwing commands
+                // m_startCycle is checked before each of the two moves, so a stop takes effect only
+                // after the move and dwell that are under way finish.
+                for (int i = 1; i <= loopNumber; i++)
                 {
-                    bReadyToMove = cyclicCommand(i, targetMotionControl1.Target.Trim());
-                    if (dwellTime > 0)
-                        Thread.Sleep(dwellTime);
-                    m_formInterface.UpdateStatusListbox(String.Format("{0} {1}", i.ToString(), m_formInterface.GetString("Cycle_Complete")));
+                    if (m_startCycle && bReadyToMove)
+                    {
+                        string temp = i.ToString() + "/" + loopNumber.ToString();
+                        UpdateCurrentLoopTextbox(temp);
+                        bReadyToMove = cyclicCommand(i, targetMotionControl2.Target.Trim());
+                        if (dwellTime > 0)
+                            Thread.Sleep(dwellTime);
+                    }
+                    else
+                    {
+                        if (m_formInterface.ConexLog != null) m_formInterface.ConexLog.Info(m_formInterface.LogSource, m_formInterface.GetString("Motion_Stop"));
+                        m_formInterface.StatusBarText = m_formInterface.GetString("Motion_Stop");
+                        break;
+                    }
+
+                    if (m_startCycle && bReadyToMove)
+                    {
+                        bReadyToMove = cyclicCommand(i, targetMotionControl1.Target.Trim());
+                        if (dwellTime > 0)
+                            Thread.Sleep(dwellTime);
+                        m_formInterface.UpdateStatusListbox(String.Format("{0} {1}", i.ToString(), m_formInterface.GetString("Cycle_Complete")));
+                    }
+                    else
+                    {
+                        if (m_formInterface.ConexLog != null) m_formInterface.ConexLog.Info(m_formInterface.LogSource, m_formInterface.GetString("Motion_Stop"));
+                        m_formInterface.StatusBarText = m_formInterface.GetString("Motion_Stop");
+                        break;
+                    }
                 }
-                else
-                {
-                    if (m_formInterface.ConexLog != null) m_formInterface.ConexLog.Info(m_formInterface.LogSource, m_formInterface.GetString("Motion_Stop"));
-                    m_formInterface.StatusBarText = m_formInterface.GetString("Motion_Stop");
-                    break;
-                }
+                #endregion
             }
-            #endregion
+            catch (Exception exception)
+            {
+                m_formInterface.UpdateStatusListbox(m_formInterface.GetString("Error_Target_Move") + " " + exception.Message);
+            }
 
-            // Reached after the loop ends or breaks, so the button image and polling are restored
-            // either way.
+            // Reached after the loop ends or breaks or after an error, so the button image and polling
+            // are restored either way.
             m_startCycle = false;
 
-            buttonCyclic.Image = Pelrevan.FCStepper.StandAlone.Properties.Resources.Cycle;
+            buttonCyclic.Invoke(new MethodInvoker(delegate { buttonCyclic.Image = Pelrevan.FCStepper.StandAlone.Properties.Resources.Cycle; }));
             Device.StartPolling();
         }
         private void StartThread(string targetValue)
@@ -218,6 +224,7 @@ namespace Pelrevan.FCStepper.CommonApplet.AppletToolBox.Controls
             // The same button starts the cycle or, while one runs, requests it to stop.
             if (m_startCycle == false)
             {
+                m_startCycle = true;
                 StartThread(targetMotionControl1.Target.Trim());
             }
             else
