@@ -73,9 +73,9 @@ namespace Pelrevan.FCStepper.AppletToolBox
 			get
 			{
 				string strItem = string.Empty;
-				// Unlike SelectedAxisAddress, only -1 is checked here, so an index left stale
-				// after items were removed can still throw.
-				if(m_currentIndex != -1)
+				// Range-checked as in SelectedAxisAddress, so an index left stale after items
+				// were removed yields an empty string.
+				if(m_currentIndex >= 0 && m_currentIndex < this.Items.Count)
 				{//Address + Description
 					strItem = this.GetItemText(this.Items[m_currentIndex]);
 				}
