@@ -327,9 +327,8 @@ namespace Pelrevan.FCStepper.AppletToolBox
 			int iSize = Items.Count;
 			if(iSize > 0)
 			{
-				// The address is compared against the item count, not NB_MAX_AXES, so with two
-				// items address 5 is never deleted even if it is listed.
-				if(address >= 1 && address <= iSize)
+				// Any address 1..NB_MAX_AXES that is listed is deleted, whatever the item count.
+				if(address >= 1 && address <= NB_MAX_AXES)
 				{
 					int iIndex = SearchAddress(address);
 					if (iIndex != -1)
