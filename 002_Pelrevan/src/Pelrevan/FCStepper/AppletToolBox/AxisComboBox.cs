@@ -109,16 +109,16 @@ namespace Pelrevan.FCStepper.AppletToolBox
 			set
 			{
 				this.Reseted();
-				// Items are cleared before parsing, so a string with 31 or more parts leaves the
-				// list empty. Empty parts, such as the trailing one written by the getter, are
-				// skipped, but the insert position still advances with the part index.
+				// Items are cleared before parsing, so a string with more parts than NB_MAX_AXES
+				// items and the trailing one leaves the list empty. Empty parts, such as the
+				// trailing one written by the getter, are skipped and the others appended.
 				string[] strArray = value.Split(new char[] {';'} );
-				if(strArray.Length > 0 && strArray.Length < NB_MAX_AXES)
+				if(strArray.Length > 0 && strArray.Length <= NB_MAX_AXES + 1)
 				{
 					for(int i=0; i< strArray.Length; i++)
 					{
 						if(!string.IsNullOrEmpty(strArray[i]))
-							this.Insert(i, strArray[i]);
+							this.Insert(this.Items.Count, strArray[i]);
 					}
 				}
 				if(this.Items.Count > 0)
