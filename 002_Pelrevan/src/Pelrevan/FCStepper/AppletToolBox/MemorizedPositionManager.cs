@@ -189,10 +189,10 @@ namespace Pelrevan.FCStepper.AppletToolBox
             newMemorizePosition.Name = string.Format("Position #{0}", currentMemorizePositionsIndex + 1);
             // The dictionary is stored as given and no copy is made here.
             newMemorizePosition.Positions = positions;
-            // When the list is full, the last item, which is the oldest, is dropped and Deleted is
-            // raised before the new item is inserted at the top. Listeners must apply Deleted
-            // before Inserted to stay in step with the list.
-            if (memorizePositions.Count == maxMemorizePosition)
+            // While the list is full, or past the limit after a load or a lowered maximum, the last
+            // item, which is the oldest, is dropped and Deleted is raised before the new item is
+            // inserted at the top. Listeners must apply Deleted before Inserted to stay in step.
+            while (memorizePositions.Count >= maxMemorizePosition && memorizePositions.Count > 0)
             {
                 int Count = memorizePositions.Count - 1;
                 memorizePositions.RemoveAt(Count);
