@@ -30,7 +30,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                         string[] pts = new string[maxAxes];
                         foreach (int axe in Positions.Keys)
                         {
-                            if (axe <= maxAxes)
+                            if (axe < maxAxes)
                                 pts[axe] = Positions[axe].ToString(STR_FORMAT_DOUBLE); 
                         }
                         pointStr = string.Format("{0}", string.Join(" - ", pts)); 
@@ -167,7 +167,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
         private IMoveableDeviceInterface[] m_Device;
         public void initializeInterface(int index, IMoveableDeviceInterface dev)
         {
-            if (index <= maxAxes)
+            if (index < maxAxes)
                 m_Device[index] =  dev;
 
         }
@@ -227,7 +227,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             // move only some of the axes.
             foreach (int axe in memorizePositions[index].Positions.Keys)
             {
-                if ((axe <= maxAxes) && (m_Device[axe] != null))
+                if ((axe < maxAxes) && (m_Device[axe] != null))
                     m_Device[axe].MoveAbsolute(memorizePositions[index].Positions[axe]);
             }
         }
