@@ -73,9 +73,9 @@ namespace Pelrevan.FCStepper.AppletToolBox
 			get
 			{
 				string strItem = string.Empty;
-				// Unlike SelectedAxisAddress, only -1 is checked here, so an index left stale
-				// after items were removed can still throw.
-				if(m_currentIndex != -1)
+				// Range-checked as in SelectedAxisAddress, so an index left stale after items
+				// were removed yields an empty string.
+				if(m_currentIndex >= 0 && m_currentIndex < this.Items.Count)
 				{//Address + Description
 					strItem = this.GetItemText(this.Items[m_currentIndex]);
 				}
@@ -109,16 +109,16 @@ namespace Pelrevan.FCStepper.AppletToolBox
 			set
 			{
 				this.Reseted();
-				// Items are cleared before parsing, so a string with 31 or more parts leaves the
-				// list empty. Empty parts, such as the trailing one written by the getter, are
-				// skipped, but the insert position still advances with the part index.
+				// Items are cleared before parsing, so a string with more parts than NB_MAX_AXES
+				// items and the trailing one leaves the list empty. Empty parts, such as the
+				// trailing one written by the getter, are skipped and the others appended.
 				string[] strArray = value.Split(new char[] {';'} );
-				if(strArray.Length > 0 && strArray.Length < NB_MAX_AXES)
+				if(strArray.Length > 0 && strArray.Length <= NB_MAX_AXES + 1)
 				{
 					for(int i=0; i< strArray.Length; i++)
 					{
 						if(!string.IsNullOrEmpty(strArray[i]))
-							this.Insert(i, strArray[i]);
+							this.Insert(this.Items.Count, strArray[i]);
 					}
 				}
 				if(this.Items.Count > 0)
@@ -327,9 +327,8 @@ namespace Pelrevan.FCStepper.AppletToolBox
 			int iSize = Items.Count;
 			if(iSize > 0)
 			{
-				// The address is compared against the item count, not NB_MAX_AXES, so with two
-				// items address 5 is never deleted even if it is listed.
-				if(address >= 1 && address <= iSize)
+				// Any address 1..NB_MAX_AXES that is listed is deleted, whatever the item count.
+				if(address >= 1 && address <= NB_MAX_AXES)
 				{
 					int iIndex = SearchAddress(address);
 					if (iIndex != -1)

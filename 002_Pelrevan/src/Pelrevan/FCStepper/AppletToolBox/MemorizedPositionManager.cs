@@ -30,7 +30,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                         string[] pts = new string[maxAxes];
                         foreach (int axe in Positions.Keys)
                         {
-                            if (axe <= maxAxes)
+                            if (axe < maxAxes)
                                 pts[axe] = Positions[axe].ToString(STR_FORMAT_DOUBLE); 
                         }
                         pointStr = string.Format("{0}", string.Join(" - ", pts)); 
@@ -167,7 +167,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
         private IMoveableDeviceInterface[] m_Device;
         public void initializeInterface(int index, IMoveableDeviceInterface dev)
         {
-            if (index <= maxAxes)
+            if (index < maxAxes)
                 m_Device[index] =  dev;
 
         }
@@ -189,10 +189,10 @@ namespace Pelrevan.FCStepper.AppletToolBox
             newMemorizePosition.Name = string.Format("Position #{0}", currentMemorizePositionsIndex + 1);
             // The dictionary is stored as given and no copy is made here.
             newMemorizePosition.Positions = positions;
-            // When the list is full, the last item, which is the oldest, is dropped and Deleted is
-            // raised before the new item is inserted at the top. Listeners must apply Deleted
-            // before Inserted to stay in step with the list.
-            if (memorizePositions.Count == maxMemorizePosition)
+            // While the list is full, or past the limit after a load or a lowered maximum, the last
+            // item, which is the oldest, is dropped and Deleted is raised before the new item is
+            // inserted at the top. Listeners must apply Deleted before Inserted to stay in step.
+            while (memorizePositions.Count >= maxMemorizePosition && memorizePositions.Count > 0)
             {
                 int Count = memorizePositions.Count - 1;
                 memorizePositions.RemoveAt(Count);
@@ -227,7 +227,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             // move only some of the axes.
             foreach (int axe in memorizePositions[index].Positions.Keys)
             {
-                if ((axe <= maxAxes) && (m_Device[axe] != null))
+                if ((axe < maxAxes) && (m_Device[axe] != null))
                     m_Device[axe].MoveAbsolute(memorizePositions[index].Positions[axe]);
             }
         }
