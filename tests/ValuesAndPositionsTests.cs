@@ -80,6 +80,10 @@ public class ValuesAndPositionsTests
 		Assert.Contains("Error in command SL: C", status.Items.Cast<string>());
 		Assert.Equal("-25.00", Current("MinLimit"));
 		Assert.Equal("5", Ui.Get<TextBox>(m_main, "textBoxMinRun").Text);
+		// An entry that is no number is reported, and polling goes on.
+		SetValues("", "", "1-2", "");
+		Assert.Contains(status.Items.Cast<string>(), s => s.StartsWith("buttonSetValues_Click command execution failed"));
+		Assert.True(Ui.Pump(() => Ui.Get<bool>(m_dev, "m_pollingFlag")));
 		Finish();
 	}
 

@@ -610,11 +610,19 @@ namespace Pelrevan.FCStepper
             m_statusVal = Properties.Resources.Communicating;
 
             // Values are written only in the four idle states. In any other state the click only
-            // pauses and restarts polling.
+            // pauses and restarts polling. An entry that is no number is reported and polling
+            // still restarts.
             if (m_Device.IsReady() || m_Device.IsDisabled() || m_Device.IsReadyT() || m_Device.IsDisabledT())
             {
-                SetValues();
-                ReadValues();
+                try
+                {
+                    SetValues();
+                    ReadValues();
+                }
+                catch (Exception ex)
+                {
+                    m_formInterface.InsertTextInStatusListBox(MethodBase.GetCurrentMethod().Name + " " + Properties.Resources.Error_InCommandExecution + ex.Message);
+                }
             }
             m_Device.StartPolling();
         }
@@ -674,8 +682,9 @@ namespace Pelrevan.FCStepper
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_formInterface.InsertTextInStatusListBox(MethodBase.GetCurrentMethod().Name + " " + Properties.Resources.Error_InCommandExecution + ex.Message);
             }
 
         }
