@@ -161,6 +161,10 @@ public class MainPageTests : IDisposable
 	{
 		Send("PW1");
 		Assert.True(Ui.Pump(() => Caption == "Exit" && Led.OnColor == Color.Red));
+		// A value typed here leaves the entry boxes open.
+		Type(m_main, "textBoxVelocity", "4");
+		Assert.True(Ui.Get<TextBox>(m_main, "textBoxAcceleration").Enabled);
+		Type(m_main, "textBoxVelocity", "");
 		Click(m_main, "buttonInitialize");
 		Assert.True(Ui.Pump(() => Caption == "Initialize"));
 		Assert.Equal(0x0C, m_main.Device.ControllerState);

@@ -84,6 +84,9 @@ public class ValuesAndPositionsTests
 		SetValues("", "", "1-2", "");
 		Assert.Contains(status.Items.Cast<string>(), s => s.StartsWith("buttonSetValues_Click command execution failed"));
 		Assert.True(Ui.Pump(() => Ui.Get<bool>(m_dev, "m_pollingFlag")));
+		// Without a device the page clears the entry it kept.
+		Ui.Call(m_main, "initializeInterface", null, false);
+		Assert.Equal("", Ui.Get<TextBox>(m_main, "textBoxVelocity").Text);
 		Finish();
 	}
 

@@ -778,12 +778,13 @@ namespace Pelrevan.FCStepper
         }
 
         /// <summary>
-        /// The Set button is enabled only in an idle state with at least one non-blank entry box.
-        /// Outside those states, all four entry boxes are also disabled.
+        /// The Set button is enabled only with a device in an idle state and at least one non-blank
+        /// entry box. Outside those states the entry boxes stay as the group box has them, so
+        /// values can be typed there and set once the device is idle.
         /// </summary>
         private void EnableSetBtnFrmMainTab()
         {
-            if (m_Device.IsReady() || m_Device.IsDisabled() || m_Device.IsReadyT() || m_Device.IsDisabledT())
+            if (m_Device != null && (m_Device.IsReady() || m_Device.IsDisabled() || m_Device.IsReadyT() || m_Device.IsDisabledT()))
             {
                 if (textBoxMinRun.Text.Trim() == string.Empty &&
                 textBoxMaxRun.Text.Trim() == string.Empty &&
@@ -797,10 +798,6 @@ namespace Pelrevan.FCStepper
             }
             else
             {
-                textBoxMinRun.Enabled = false;
-                textBoxMaxRun.Enabled = false;
-                textBoxVelocity.Enabled = false;
-                textBoxAcceleration.Enabled = false;
                 buttonSetValues.Enabled = false;
             }
         }
