@@ -63,6 +63,10 @@ public class ValuesAndPositionsTests
 			Assert.Equal(new[] { "-20.00", "20.00", "3.00", "8.00" },
 				new[] { Current("MinLimit"), Current("MaxLimit"), Current("Velocity"), Current("Acceleration") });
 			Assert.Equal(3, m_dev.GetVelocity());
+			// Setting only the velocity sends the acceleration again in full, not as shown.
+			SetValues("", "", "", "8.125");
+			SetValues("", "", "4", "");
+			Assert.Equal(8.125, m_dev.GetAcceleration());
 		}
 		finally
 		{

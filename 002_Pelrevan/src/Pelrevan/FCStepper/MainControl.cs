@@ -310,11 +310,13 @@ namespace Pelrevan.FCStepper
         private void Device_VelocityChanged(int axis, double newVelocity)
         {
             this.textBoxCurrVelocity.Text = newVelocity.ToString(STR_FORMAT_DOUBLE, CultureInfo.CurrentCulture.NumberFormat);
+            this.textBoxCurrVelocity.Tag = newVelocity;
         }
 
         private void Device_AccelerationChanged(int axis, double newAcceleration)
         {
             this.textBoxCurrAcceleration.Text = newAcceleration.ToString(STR_FORMAT_DOUBLE, CultureInfo.CurrentCulture.NumberFormat);
+            this.textBoxCurrAcceleration.Tag = newAcceleration;
         }
 
         private void Device_LimitChanged(int axis, double newLeftEndOfRun, double newRightEndOfRun)
@@ -324,6 +326,9 @@ namespace Pelrevan.FCStepper
 
             this.textBoxCurrMinLimit.Text = strLeft;
             this.textBoxCurrMaxLimit.Text = strRight;
+            // The boxes show two decimals; their Tag keeps the full value that Set sends again.
+            this.textBoxCurrMinLimit.Tag = newLeftEndOfRun;
+            this.textBoxCurrMaxLimit.Tag = newRightEndOfRun;
 
             // The slide range is rebuilt from the text "left; right". For example, limits -12.5
             // and 25 give "-12.5; 25", parsed by Range.Parse.
@@ -690,21 +695,21 @@ namespace Pelrevan.FCStepper
         }
         /// <summary>
         /// Picks the value to send for one parameter. A non-blank entry that differs from the
-        /// current value wins; otherwise the current value is used. Example: current "10.00" and
-        /// new "" gives 10 and true; current "10.00" and new "12.5" gives 12.5 and true; both blank
-        /// gives 0 and false.
+        /// current value wins; otherwise the current value is used, in full from the box's Tag
+        /// rather than its two-decimal text. Example: current "10.00" and new "" gives 10 and
+        /// true; current "10.00" and new "12.5" gives 12.5 and true; both blank gives 0 and false.
         /// </summary>
-        private bool GetValueToSet(string strCurrentValue, string strNewValue, out double value)
+        private bool GetValueToSet(TextBox textBoxCurrent, string strNewValue, out double value)
         {
             value = 0;
-            
+            string strCurrentValue = textBoxCurrent.Text;
 
             bool bRes = false;
             // Any non-blank current value makes this return true, so every displayed parameter is
             // sent again, even when its entry box is empty.
             if (strCurrentValue.Trim() != String.Empty)
             {
-                value = Convert.ToDouble(strCurrentValue.Trim(), CultureInfo.CurrentCulture.NumberFormat);
+                value = textBoxCurrent.Tag is double ? (double)textBoxCurrent.Tag : Convert.ToDouble(strCurrentValue.Trim(), CultureInfo.CurrentCulture.NumberFormat);
                 bRes = true;
             }
 
@@ -721,7 +726,7 @@ namespace Pelrevan.FCStepper
             // The min limit, max limit, velocity and acceleration are sent in this order. Each
             // entry box is cleared only when CheckErrorInCommand reports success, so a rejected
             // value stays visible for correction.
-            if (GetValueToSet(this.textBoxCurrMinLimit.Text, this.textBoxMinRun.Text, out value))
+            if (GetValueToSet(this.textBoxCurrMinLimit, this.textBoxMinRun.Text, out value))
             {
                 m_Device.SetLeftEndOfRun(value);
                 if (m_Device.CheckErrorInCommand(Properties.Resources.Error_MinRunLimit_Set,
@@ -729,7 +734,7 @@ namespace Pelrevan.FCStepper
                     textBoxMinRun.Text = String.Empty;                
             }
 
-            if (GetValueToSet(this.textBoxCurrMaxLimit.Text, this.textBoxMaxRun.Text, out value))
+            if (GetValueToSet(this.textBoxCurrMaxLimit, this.textBoxMaxRun.Text, out value))
             {
                 m_Device.SetRightEndOfRun(value);
                 if (m_Device.CheckErrorInCommand(Properties.Resources.Error_MaxRunLimit_Set,
@@ -737,7 +742,7 @@ namespace Pelrevan.FCStepper
                     textBoxMaxRun.Text = String.Empty;                
             }
 
-            if (GetValueToSet(this.textBoxCurrVelocity.Text, this.textBoxVelocity.Text, out value))
+            if (GetValueToSet(this.textBoxCurrVelocity, this.textBoxVelocity.Text, out value))
             {
                 m_Device.SetVelocity(value);
                 if (m_Device.CheckErrorInCommand(Properties.Resources.Error_Velocity_Set,
@@ -745,7 +750,7 @@ namespace Pelrevan.FCStepper
                     textBoxVelocity.Text = String.Empty;                
             }
 
-            if (GetValueToSet(this.textBoxCurrAcceleration.Text, this.textBoxAcceleration.Text, out value))
+            if (GetValueToSet(this.textBoxCurrAcceleration, this.textBoxAcceleration.Text, out value))
             {
                 m_Device.SetAcceleration(value);
                 if (m_Device.CheckErrorInCommand(Properties.Resources.Error_Acceleration_Set,
