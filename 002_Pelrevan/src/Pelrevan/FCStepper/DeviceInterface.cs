@@ -1396,8 +1396,9 @@ namespace Pelrevan.FCStepper
                         if (resp != double.MinValue)
                             m_maxVelocity = (double)resp;
                     }
-                    // ExitConfiguration checks the cached state, so it sends PW 0 only if a poll
-                    // or UpdateControllerState has recorded 0x14 since PW 1.
+                    // ExitConfiguration checks the cached state, so the state is read first for it
+                    // to see 0x14 and send PW 0.
+                    UpdateControllerState();
                     ExitConfiguration();
                 }
             }
