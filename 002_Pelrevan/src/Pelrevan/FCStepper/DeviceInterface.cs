@@ -2153,8 +2153,10 @@ namespace Pelrevan.FCStepper
                         m_formInterface.ConexLog.Error(m_formInterface.LogSource, strErrorMessage);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                queryResult = CommandInterfaceFCStepper.FCStepper.FAILURE;
+                errString = ex.Message;
             }
             return queryResult;
         }
