@@ -624,8 +624,9 @@ namespace Pelrevan.FCStepper
 
                 SaveXMLConfiguration();
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                MessageBox.Show(exception.Message);
             }
         }
 
