@@ -166,8 +166,10 @@ namespace Pelrevan.FCStepper
         public void EnableLog(bool bEnabled)
         {
             m_bLogEnabled = bEnabled;
+            // Before StartApplet (no setup grid yet) the log is left to ConfigureApplication, which
+            // names it per instance.
             if (bEnabled)
-                if (ConexLog == null) // if the log is not instantiated then instantiate it
+                if (ConexLog == null && m_xmlGridsetup != null) // if the log is not instantiated then instantiate it
                 {
                     InitializeLog();
                     ConexLog = LogManager.Instance.GetLog(m_LogFileName);
