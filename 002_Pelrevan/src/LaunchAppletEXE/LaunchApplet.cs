@@ -261,7 +261,8 @@ namespace LaunchAppletEXE {
           DiscoveredInstrumentList.SetItemChecked(m_index_FCStepper, true);
 
       }
-      catch (Exception) {
+      catch (Exception e1) {
+        System.Windows.Forms.MessageBox.Show(e1.Message);
       }
       //--------------------------------------------------------------   
     }
