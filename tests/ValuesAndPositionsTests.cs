@@ -63,6 +63,10 @@ public class ValuesAndPositionsTests
 			Assert.Equal(new[] { "-20.00", "20.00", "3.00", "8.00" },
 				new[] { Current("MinLimit"), Current("MaxLimit"), Current("Velocity"), Current("Acceleration") });
 			Assert.Equal(3, m_dev.GetVelocity());
+			// Setting only the velocity sends the acceleration again in full, not as shown.
+			SetValues("", "", "", "8.125");
+			SetValues("", "", "4", "");
+			Assert.Equal(8.125, m_dev.GetAcceleration());
 		}
 		finally
 		{
@@ -80,6 +84,13 @@ public class ValuesAndPositionsTests
 		Assert.Contains("Error in command SL: C", status.Items.Cast<string>());
 		Assert.Equal("-25.00", Current("MinLimit"));
 		Assert.Equal("5", Ui.Get<TextBox>(m_main, "textBoxMinRun").Text);
+		// An entry that is no number is reported, and polling goes on.
+		SetValues("", "", "1-2", "");
+		Assert.Contains(status.Items.Cast<string>(), s => s.StartsWith("buttonSetValues_Click command execution failed"));
+		Assert.True(Ui.Pump(() => Ui.Get<bool>(m_dev, "m_pollingFlag")));
+		// Without a device the page clears the entry it kept.
+		Ui.Call(m_main, "initializeInterface", null, false);
+		Assert.Equal("", Ui.Get<TextBox>(m_main, "textBoxVelocity").Text);
 		Finish();
 	}
 
