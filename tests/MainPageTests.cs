@@ -161,13 +161,14 @@ public class MainPageTests : IDisposable
 	{
 		Send("PW1");
 		Assert.True(Ui.Pump(() => Caption == "Exit" && Led.OnColor == Color.Red));
-		// A value typed here leaves the entry boxes open.
-		Type(m_main, "textBoxVelocity", "4");
-		Assert.True(Ui.Get<TextBox>(m_main, "textBoxAcceleration").Enabled);
-		Type(m_main, "textBoxVelocity", "");
+		// A value typed here is set once the axis is ready, and the entry boxes open again.
+		Type(m_main, "textBoxVelocity", Ui.Get<TextBox>(m_main, "textBoxCurrVelocity").Text);
 		Click(m_main, "buttonInitialize");
 		Assert.True(Ui.Pump(() => Caption == "Initialize"));
 		Assert.Equal(0x0C, m_main.Device.ControllerState);
+		Home();
+		Assert.True(Ui.Pump(() => Ui.Get<TextBox>(m_main, "textBoxVelocity").Text == ""));
+		Assert.True(Ui.Get<TextBox>(m_main, "textBoxAcceleration").Enabled);
 	}
 
 	[Fact]

@@ -784,13 +784,17 @@ namespace Pelrevan.FCStepper
 
         /// <summary>
         /// The Set button is enabled only with a device in an idle state and at least one non-blank
-        /// entry box. Outside those states the entry boxes stay as the group box has them, so
-        /// values can be typed there and set once the device is idle.
+        /// entry box. Outside those states, all four entry boxes are also disabled; they are enabled
+        /// again in an idle state, e.g. when the restore there clears the values typed before.
         /// </summary>
         private void EnableSetBtnFrmMainTab()
         {
             if (m_Device != null && (m_Device.IsReady() || m_Device.IsDisabled() || m_Device.IsReadyT() || m_Device.IsDisabledT()))
             {
+                textBoxMinRun.Enabled = true;
+                textBoxMaxRun.Enabled = true;
+                textBoxVelocity.Enabled = true;
+                textBoxAcceleration.Enabled = true;
                 if (textBoxMinRun.Text.Trim() == string.Empty &&
                 textBoxMaxRun.Text.Trim() == string.Empty &&
                 textBoxVelocity.Text.Trim() == string.Empty &&
@@ -803,6 +807,10 @@ namespace Pelrevan.FCStepper
             }
             else
             {
+                textBoxMinRun.Enabled = false;
+                textBoxMaxRun.Enabled = false;
+                textBoxVelocity.Enabled = false;
+                textBoxAcceleration.Enabled = false;
                 buttonSetValues.Enabled = false;
             }
         }
