@@ -294,8 +294,8 @@ namespace Pelrevan.FCStepper
                         if (m_memorizedPositionManager[i] != null)
                         {
                             m_memorizedPositionManager[i].Changed += new AppletToolBox.MemorizedPositionManager.Handler3(memorizedPositionManager_Changed);
-                            // The depth must be set before ConfigurationString, so the parsed
-                            // string is held to the configured buffer depth.
+                            // The load keeps every stored entry; the next AddPosition trims
+                            // the list to this buffer depth.
                             m_memorizedPositionManager[i].MaxMemorizePosition = m_configManager.Config.MemorizedPositions.BufferDepth;
                             // Index i reads RollingBuffer(i+1), which matches the attribute name
                             // that saveMemorizedPositions writes for axis i+1.
