@@ -1,5 +1,6 @@
 using System;
 using System.CodeDom;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Schema;
 using System.Windows.Forms;
@@ -28,13 +29,16 @@ namespace XmlViewer
 				} // endfor results of declared attributes
 				if (nodeSchemaType.ContentTypeParticle!=null)
 				{
-					// Only sequence, choice and all groups are expanded, and each item is cast to
-					// an element.
+					// Only sequence, choice and all groups are expanded, and only their element
+					// items: nested groups and wildcards are left out.
 					XmlSchemaGroupBase xsgb=(nodeSchemaType.ContentTypeParticle as XmlSchemaGroupBase);
 					if (xsgb!=null)
 					{
-						foreach(XmlSchemaElement innerSchemaElement in xsgb.Items)
+						foreach(XmlSchemaObject item in xsgb.Items)
 						{
+							XmlSchemaElement innerSchemaElement=item as XmlSchemaElement;
+							if (innerSchemaElement==null)
+								continue;
 							// Each child is built MinOccurs times, recursively, so required
 							// children are present as soon as the node is added.
 							for (int i=0; i< innerSchemaElement.MinOccurs;i++)
@@ -42,6 +46,9 @@ namespace XmlViewer
 								XmlNode innerNode=BuildNode(ownerDoc, node, innerSchemaElement);
 								node.AppendChild(innerNode);
 							}
+							// A choice takes one alternative only: the first element.
+							if (xsgb is XmlSchemaChoice)
+								break;
 						}
 					}
 				}
@@ -64,8 +71,9 @@ namespace XmlViewer
 				try
 				{
 					// The first usable facet sets the start value and ends the loop. Types without
-					// a restriction throw a null reference, which keeps the default value.
-					foreach(XmlSchemaObject obj in ((XmlSchemaSimpleTypeRestriction)attribPrototype.AttributeSchemaType.Content).Facets)
+					// a restriction (lists, unions) throw a null reference, and exclusive bounds that
+					// are no number (dates) a format error; both keep the default value.
+					foreach(XmlSchemaObject obj in (attribPrototype.AttributeSchemaType.Content as XmlSchemaSimpleTypeRestriction).Facets)
 					{
 						XmlSchemaFacet facet=obj as XmlSchemaFacet;
 						if (facet is XmlSchemaEnumerationFacet)
@@ -101,7 +109,7 @@ namespace XmlViewer
 						else if (facet is XmlSchemaMinExclusiveFacet)
 						{
 							// An exclusive bound is moved by one, so a minExclusive of 5 gives 6.
-							attrib.Value=Convert.ToString(Convert.ToDecimal(facet.Value)+1);
+							attrib.Value=Convert.ToString(Convert.ToDecimal(facet.Value,CultureInfo.InvariantCulture)+1,CultureInfo.InvariantCulture);
 							break;
 						}
 						else if (facet is XmlSchemaMaxInclusiveFacet)
@@ -111,7 +119,7 @@ namespace XmlViewer
 						}
 						else if (facet is XmlSchemaMaxExclusiveFacet)
 						{
-							attrib.Value=Convert.ToString(Convert.ToDecimal(facet.Value)-1);
+							attrib.Value=Convert.ToString(Convert.ToDecimal(facet.Value,CultureInfo.InvariantCulture)-1,CultureInfo.InvariantCulture);
 							break;
 						}
 					}
@@ -119,6 +127,9 @@ namespace XmlViewer
 				catch (NullReferenceException)
 				{
 					
+				}
+				catch (FormatException)
+				{
 				}
 				// fallback: generate default value from datatype
 				if (string.IsNullOrEmpty(attrib.Value))
