@@ -35,6 +35,13 @@ public class XmlViewerTests
 		string bad = Write("5000");
 		var e = Assert.Throws<XmlSchemaValidationException>(() => new XmlGridDocument(bad));
 		Assert.Contains(bad, e.Message);
+		// A file naming no schema opens unvalidated; a schemaLocation pair may be split by a line break.
+		string dir = Path.GetDirectoryName(bad);
+		File.WriteAllText(Path.Combine(dir, "plain.xml"), "<Configuration/>");
+		Assert.Null(new XmlGridDocument(Path.Combine(dir, "plain.xml")).RootNode.SchemaElement);
+		File.WriteAllText(Path.Combine(dir, "t.xsd"), "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema' targetNamespace='urn:t'><xs:element name='r'/></xs:schema>");
+		File.WriteAllText(Path.Combine(dir, "t.xml"), "<r xmlns='urn:t' xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xsi:schemaLocation='urn:t\n\tt.xsd'/>");
+		Assert.Equal("r", new XmlGridDocument(Path.Combine(dir, "t.xml")).RootNode.SchemaElement.Name);
 	}
 
 	[Fact]
@@ -64,5 +71,37 @@ public class XmlViewerTests
 		form.Close();
 		Assert.Equal("Value not validated!", caption);
 		Assert.Equal("500", grid.XmlGridDocument.RootNode.XmlNode["Diagnostics"].Attributes["Delay"].Value);
+
+		// An element's notes show beside an appinfo, a date's exclusive bound as it stands; under a
+		// comma culture a decimal kept in the drop-down and one typed in keep their point; after these
+		// two edits the document counts as modified.
+		string dir = Path.GetDirectoryName(file);
+		File.WriteAllText(Path.Combine(dir, "n.xsd"), "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema'><xs:element name='r'><xs:complexType><xs:sequence><xs:element name='c'>"
+			+ "<xs:annotation><xs:appinfo>x</xs:appinfo><xs:documentation>Note</xs:documentation></xs:annotation>"
+			+ "<xs:complexType><xs:attribute name='x' type='xs:decimal'/><xs:attribute name='d'><xs:simpleType><xs:restriction base='xs:date'>"
+			+ "<xs:maxExclusive value='2030-01-01'/></xs:restriction></xs:simpleType></xs:attribute></xs:complexType></xs:element></xs:sequence></xs:complexType></xs:element></xs:schema>");
+		File.WriteAllText(Path.Combine(dir, "n.xml"), "<r xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xsi:noNamespaceSchemaLocation='n.xsd'><c x='1.5' d='2020-01-01'/></r>");
+		form = new Form();
+		form.Controls.Add(new XmlGrid(Path.Combine(dir, "n.xml")));
+		form.Show();
+		rows = Ui.Rows((XmlGrid)form.Controls[0]);
+		Assert.Contains("Note", rows["c"].PropertyDescriptor.Description);
+		Assert.Contains("Maximum Value: 2030-01-01", rows["d"].PropertyDescriptor.Description);
+		XmlGridNode.updateSave = true;
+		var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+		System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		var view = Ui.Get<System.Windows.Forms.Design.IWindowsFormsEditorService>(form.Controls[0].Controls[0], "property_grid_view");
+		var closer = new Timer { Interval = 300 };
+		closer.Tick += (s, a) => { closer.Stop(); view.CloseDropDown(); };
+		try
+		{
+			closer.Start();
+			Ui.Answering(() => Ui.Call(rows["x"], "EditValue", view));
+			Assert.Equal("1.5", rows["x"].PropertyDescriptor.GetValue(null));
+			Ui.Answering(() => rows["x"].PropertyDescriptor.SetValue(rows["x"].Parent.Value, 2.5m));
+		}
+		finally { closer.Stop(); System.Threading.Thread.CurrentThread.CurrentCulture = culture; form.Close(); }
+		Assert.Equal("2.5", rows["x"].PropertyDescriptor.GetValue(null));
+		Assert.False(XmlGridNode.updateSave);
 	}
 }

@@ -301,8 +301,10 @@ namespace XmlViewer
                         else if (restriction is XmlSchemaMinExclusiveFacet)
                         {
                             // An exclusive bound is shown as the next whole number, e.g.
-                            // minExclusive "0" is displayed as minimum 1.
-                            descr.MinValue = Convert.ToString(Convert.ToDecimal(restriction.Value) + 1);
+                            // minExclusive "0" is displayed as minimum 1; a bound that is no number
+                            // (a date) is shown as it stands.
+                            descr.MinValue = decimal.TryParse(restriction.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal bound) ?
+                                Convert.ToString(bound + 1, CultureInfo.InvariantCulture) : restriction.Value;
                         }
 
                         else if (restriction is XmlSchemaMaxInclusiveFacet)
@@ -313,7 +315,8 @@ namespace XmlViewer
                         else if (restriction is XmlSchemaMaxExclusiveFacet)
                         {
                             // Likewise maxExclusive "10" is displayed as maximum 9.
-                            descr.MaxValue = Convert.ToString(Convert.ToDecimal(restriction.Value) - 1);
+                            descr.MaxValue = decimal.TryParse(restriction.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal bound) ?
+                                Convert.ToString(bound - 1, CultureInfo.InvariantCulture) : restriction.Value;
                         }
                     }
                 }
@@ -387,22 +390,22 @@ namespace XmlViewer
 
                         if (restriction is XmlSchemaMinInclusiveFacet)
                         {
-                            min = Convert.ToDecimal(restriction.Value);
+                            min = Convert.ToDecimal(restriction.Value, CultureInfo.InvariantCulture);
                         }
 
                         else if (restriction is XmlSchemaMinExclusiveFacet)
                         {
-                            min = Convert.ToDecimal(restriction.Value) + 1;
+                            min = Convert.ToDecimal(restriction.Value, CultureInfo.InvariantCulture) + 1;
                         }
 
                         else if (restriction is XmlSchemaMaxInclusiveFacet)
                         {
-                            max = Convert.ToDecimal(restriction.Value);
+                            max = Convert.ToDecimal(restriction.Value, CultureInfo.InvariantCulture);
                         }
 
                         else if (restriction is XmlSchemaMaxExclusiveFacet)
                         {
-                            max = Convert.ToDecimal(restriction.Value) - 1;
+                            max = Convert.ToDecimal(restriction.Value, CultureInfo.InvariantCulture) - 1;
                         }
                     }
                 }
@@ -497,15 +500,13 @@ namespace XmlViewer
             {
                 NumericUpDown txtbox = new NumericUpDown();
 
-                Decimal val = Convert.ToDecimal(value);
+                // The value is the attribute's schema text, which always uses a point.
+                Decimal val = Convert.ToDecimal(value, CultureInfo.InvariantCulture);
 
                 // The limits are set before Value because NumericUpDown rejects a Value outside
-                // Minimum..Maximum. Each limit is applied only when the current value meets it;
-                // otherwise the control keeps its own default for that limit.
-                if (val <= _maxVal)
-                    txtbox.Maximum = _maxVal;
-                if (val >= _minVal)
-                    txtbox.Minimum = _minVal;
+                // Minimum..Maximum; a current value outside the schema range widens them to it.
+                txtbox.Maximum = Math.Max(_maxVal, val);
+                txtbox.Minimum = Math.Min(_minVal, val);
 
                 txtbox.Value = val;
                 editorService.DropDownControl(txtbox);
@@ -634,7 +635,7 @@ namespace XmlViewer
             // bool.ToString gives "True" or "False", which xs:boolean does not accept; the
             // lowercase "true" or "false" is valid.
             if(PropertyType != typeof(Boolean))
-                XmlNode.Value = Value.ToString();
+                XmlNode.Value = Convert.ToString(Value, CultureInfo.InvariantCulture);
             else
                 XmlNode.Value = Value.ToString().ToLower();
 
@@ -739,16 +740,18 @@ namespace XmlViewer
                 XmlAttribute schemaAttr = _xmlDoc.DocumentElement.Attributes["xsi:schemaLocation"];
                 if (schemaAttr != null)
                 {
-                    // schemaLocation holds namespace and location pairs separated by spaces; index
-                    // 1 is the first location, e.g. "urn:cfg cfg.xsd" gives "cfg.xsd". Further
-                    // pairs are ignored.
-                    schemaFile = schemaAttr.Value.Split(' ')[1];
+                    // schemaLocation holds namespace and location pairs separated by white space;
+                    // index 1 is the first location, e.g. "urn:cfg cfg.xsd" gives "cfg.xsd".
+                    // Further pairs are ignored.
+                    schemaFile = schemaAttr.Value.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)[1];
                 }
                 else
                 {
                     schemaAttr = _xmlDoc.DocumentElement.Attributes["xsi:noNamespaceSchemaLocation"];
-                    // With neither attribute present this throws NullReferenceException, which
-                    // leaves the constructor after the finally block has built the root.
+                    // With neither attribute present the document opens unvalidated: returning
+                    // still runs the finally block, which builds the root.
+                    if (schemaAttr == null)
+                        return;
                     schemaFile = schemaAttr.Value;
                 }
 
@@ -766,10 +769,16 @@ namespace XmlViewer
                     string cur = System.IO.Directory.GetCurrentDirectory();
                     // Relative names resolve against the XML file's folder, e.g. "cfg.xsd" beside
                     // C:\conf\a.xml becomes C:\conf\cfg.xsd. The process-wide current directory is
-                    // restored on the next lines.
-                    System.IO.Directory.SetCurrentDirectory(System.IO.Path.GetDirectoryName(fileName));
-                    schemaFile = System.IO.Path.GetFullPath(schemaFile);
-                    System.IO.Directory.SetCurrentDirectory(cur);
+                    // restored afterwards, even when the path is refused.
+                    System.IO.Directory.SetCurrentDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(fileName)));
+                    try
+                    {
+                        schemaFile = System.IO.Path.GetFullPath(schemaFile);
+                    }
+                    finally
+                    {
+                        System.IO.Directory.SetCurrentDirectory(cur);
+                    }
                 }
 
                 System.IO.StreamReader reader;
@@ -1001,23 +1010,12 @@ namespace XmlViewer
         static public bool updateSave = true;
         void simpleNodePropertyDescr_ModiffiedEv(object sender, ModiffiedEvent ev)
         {
-            // The flag is static and shared by all nodes; each accepted edit flips it, so two
-            // edits bring it back to true.
-            if (updateSave == true)
-            {
-                updateSave = false;
-                return;
-            }
-            updateSave = true;
+            // The flag is static and shared by all nodes; each reported edit clears it.
+            updateSave = false;
         }
         void propertyDescr_ModiffiedEv(object sender, ModiffiedEvent ev)
         {
-            if (updateSave == true)
-            {
-                updateSave = false;
-                return;
-            }
-            updateSave = true;
+            updateSave = false;
         }
         public delegate void UpdateButton();
         static public XmlGridNode.UpdateButton updateBtn;
@@ -1131,8 +1129,11 @@ namespace XmlViewer
                         if (schemaElement.Annotation != null)
                         {
                             string resultText = null;
-                            foreach (XmlSchemaDocumentation annotationItem in schemaElement.Annotation.Items)
+                            foreach (XmlSchemaObject item in schemaElement.Annotation.Items)
                             {
+                                XmlSchemaDocumentation annotationItem = item as XmlSchemaDocumentation;
+                                if (annotationItem == null)
+                                    continue;
                                 foreach (XmlNode node in annotationItem.Markup)
                                 {
                                     resultText += "\n" + node.Value.Trim();
