@@ -73,14 +73,14 @@ public class XmlViewerTests
 		Assert.Equal("500", grid.XmlGridDocument.RootNode.XmlNode["Diagnostics"].Attributes["Delay"].Value);
 
 		// An element's notes show beside an appinfo, a date's exclusive bound as it stands; under a
-		// comma culture a decimal kept in the drop-down and one typed in keep their point; after these
-		// two edits the document counts as modified.
+		// comma culture a decimal kept in the drop-down, one typed in and an element's keep their point;
+		// after the first two edits the document counts as modified.
 		string dir = Path.GetDirectoryName(file);
 		File.WriteAllText(Path.Combine(dir, "n.xsd"), "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema'><xs:element name='r'><xs:complexType><xs:sequence><xs:element name='c'>"
 			+ "<xs:annotation><xs:appinfo>x</xs:appinfo><xs:documentation>Note</xs:documentation></xs:annotation>"
 			+ "<xs:complexType><xs:attribute name='x' type='xs:decimal'/><xs:attribute name='d'><xs:simpleType><xs:restriction base='xs:date'>"
-			+ "<xs:maxExclusive value='2030-01-01'/></xs:restriction></xs:simpleType></xs:attribute></xs:complexType></xs:element></xs:sequence></xs:complexType></xs:element></xs:schema>");
-		File.WriteAllText(Path.Combine(dir, "n.xml"), "<r xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xsi:noNamespaceSchemaLocation='n.xsd'><c x='1.5' d='2020-01-01'/></r>");
+			+ "<xs:maxExclusive value='2030-01-01'/></xs:restriction></xs:simpleType></xs:attribute></xs:complexType></xs:element><xs:element name='e' type='xs:decimal'/></xs:sequence></xs:complexType></xs:element></xs:schema>");
+		File.WriteAllText(Path.Combine(dir, "n.xml"), "<r xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xsi:noNamespaceSchemaLocation='n.xsd'><c x='1.5' d='2020-01-01'/><e>1.5</e></r>");
 		form = new Form();
 		form.Controls.Add(new XmlGrid(Path.Combine(dir, "n.xml")));
 		form.Show();
@@ -99,9 +99,11 @@ public class XmlViewerTests
 			Ui.Answering(() => Ui.Call(rows["x"], "EditValue", view));
 			Assert.Equal("1.5", rows["x"].PropertyDescriptor.GetValue(null));
 			Ui.Answering(() => rows["x"].PropertyDescriptor.SetValue(rows["x"].Parent.Value, 2.5m));
+			Assert.False(XmlGridNode.updateSave);
+			Ui.Answering(() => rows["e"].PropertyDescriptor.SetValue(rows["e"].Parent.Value, 2.5m));
 		}
 		finally { closer.Stop(); System.Threading.Thread.CurrentThread.CurrentCulture = culture; form.Close(); }
 		Assert.Equal("2.5", rows["x"].PropertyDescriptor.GetValue(null));
-		Assert.False(XmlGridNode.updateSave);
+		Assert.Equal("2.5", rows["e"].PropertyDescriptor.GetValue(null));
 	}
 }

@@ -1010,11 +1010,22 @@ namespace XmlViewer
         static public bool updateSave = true;
         void simpleNodePropertyDescr_ModiffiedEv(object sender, ModiffiedEvent ev)
         {
-            // The flag is static and shared by all nodes; each reported edit clears it.
+            // The flag is static and shared by all nodes; each accepted edit clears it, so it
+            // stays cleared after two edits.
+            if (updateSave == true)
+            {
+                updateSave = false;
+                return;
+            }
             updateSave = false;
         }
         void propertyDescr_ModiffiedEv(object sender, ModiffiedEvent ev)
         {
+            if (updateSave == true)
+            {
+                updateSave = false;
+                return;
+            }
             updateSave = false;
         }
         public delegate void UpdateButton();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Schema;
 using System.Windows.Forms;
@@ -34,7 +35,7 @@ namespace XmlViewer
 				return;
 			}
 			string oldValue=XmlNode.InnerText;
-			string newValue=Value.ToString();
+			string newValue=Convert.ToString(Value,CultureInfo.InvariantCulture);
 			bool m1=true;
 
 			// Boolean values are lowered so that "True" from the grid becomes the schema form
