@@ -23,8 +23,7 @@ namespace XmlViewer
 					if (schemaAttrib.Use==XmlSchemaUse.Required)
 					{
 						// adding required attribute
-						XmlAttribute attr=BuildAttribute(ownerDoc,schemaAttrib);
-						node.Attributes.Append(attr);
+						node.Attributes.Append(BuildAttribute(ownerDoc,schemaAttrib));
 					}
 				} // endfor results of declared attributes
 				if (nodeSchemaType.ContentTypeParticle!=null)
@@ -43,8 +42,7 @@ namespace XmlViewer
 							// children are present as soon as the node is added.
 							for (int i=0; i< innerSchemaElement.MinOccurs;i++)
 							{
-								XmlNode innerNode=BuildNode(ownerDoc, node, innerSchemaElement);
-								node.AppendChild(innerNode);
+								node.AppendChild(BuildNode(ownerDoc, node, innerSchemaElement));
 							}
 							// A choice takes one alternative only: the first element.
 							if (xsgb is XmlSchemaChoice)

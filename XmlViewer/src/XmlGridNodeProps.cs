@@ -658,11 +658,10 @@ namespace XmlViewer
             }
             if (ok)
             {
-                ModiffiedEvent da = new ModiffiedEvent();
                 // Raised only for a value that passed validation or could not be validated. It is
                 // invoked without a null check, so a subscriber must be attached; GetProperties
                 // attaches one to each attribute descriptor it creates.
-                ModiffiedEv(this, da);
+                ModiffiedEv(this, new ModiffiedEvent());
             }
         }
 
@@ -1062,7 +1061,6 @@ namespace XmlViewer
             {
                 if (this._childNodes[i].IsLeaf)
                 {
-                    string name = this._childNodes[i].XmlNode.Name;
                     XmlGridSimpleNodePropertyDescriptor spr = new XmlGridSimpleNodePropertyDescriptor(_childNodes[i].XmlNode);
                     if (restricted)   //fixed value
                     {
@@ -1074,7 +1072,6 @@ namespace XmlViewer
                 }
                 else
                 {
-                    string name = this._childNodes[i].XmlNode.Name;
                                         
                         propertyDescrs.Add(new XmlGridNodePropertyDescriptor(_childNodes[i]));                    
                 }

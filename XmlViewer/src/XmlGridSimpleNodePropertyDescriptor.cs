@@ -36,7 +36,6 @@ namespace XmlViewer
 			}
 			string oldValue=XmlNode.InnerText;
 			string newValue=Convert.ToString(Value,CultureInfo.InvariantCulture);
-			bool m1=true;
 
 			// Boolean values are lowered so that "True" from the grid becomes the schema form
 			// "true".
@@ -57,7 +56,7 @@ namespace XmlViewer
 			}
 			// The event fires even when validation rejected the value and the old text was
 			// restored.
-			if (m1) ModiffiedEv(this,new ModiffiedEvent());
+			ModiffiedEv(this,new ModiffiedEvent());
 		}
 
 		protected override XmlSchemaObjectCollection Restrictions
