@@ -630,7 +630,7 @@ namespace XmlViewer
                 return;
             }
             // Kept so a rejected value can be put back.
-            string _value = XmlNode.Value;
+            string oldValue = XmlNode.Value;
             bool ok = true;
             // bool.ToString gives "True" or "False", which xs:boolean does not accept; the
             // lowercase "true" or "false" is valid.
@@ -653,7 +653,7 @@ namespace XmlViewer
             catch (System.Xml.Schema.XmlSchemaValidationException e)
             {
                 System.Windows.Forms.MessageBox.Show(e.Message, "Value not validated!", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                XmlNode.Value = _value;             // Restore invalid value to original
+                XmlNode.Value = oldValue;           // Restore invalid value to original
                 ok = false;
             }
             if (ok)
