@@ -472,11 +472,9 @@ namespace XmlViewer
 
         public IntTypeEditor()
         {
-            // All three 32-bit words set with scale 0 give the largest decimal magnitude, so this
-            // pair equals Decimal.MinValue and Decimal.MaxValue and the editor is effectively
-            // unbounded.
-            _minVal = new decimal(-1, -1, -1, true, (byte)0);
-            _maxVal = new decimal(-1, -1, -1, false, (byte)0);
+            // The whole decimal range, so the editor is effectively unbounded.
+            _minVal = Decimal.MinValue;
+            _maxVal = Decimal.MaxValue;
         }
 
         public IntTypeEditor(Decimal minVal, Decimal maxVal)
