@@ -2589,10 +2589,10 @@ private string GetTSError(string errorTS)
 	string strError = string.Empty;
 
 	string strErrorTS = errorTS.ToUpper();
-	// Error_C1 is 0x10, so this parses the four-character error field as base 16. Example: "0022"
+	// This parses the four-character error field as base 16. Example: "0022"
 	// yields 0x22, which sets the Error_D2 and Error_C2 bits. Characters that are not hex digits
 	// make Convert throw, and nothing in this method catches that.
-	int iErrorTS = Convert.ToInt32(strErrorTS, Error_C1);
+	int iErrorTS = Convert.ToInt32(strErrorTS, 16);
 
 	// A zero code means no error bits are set, so an empty string is returned.
 	if (iErrorTS == 0)
