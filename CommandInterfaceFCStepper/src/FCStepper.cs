@@ -376,7 +376,7 @@ namespace CommandInterfaceFCStepper
                     if (command.Contains(QMark))
                     {
                         int iCmdIndex = command.IndexOf(QMark);
-                        if (iCmdIndex != FAILURE)
+                        if (iCmdIndex >= 0)
                             command = command.Substring(0, iCmdIndex);
                     }
                     response = responseBuilder.ToString();
