@@ -2009,7 +2009,7 @@ public int TB(int controllerAddress, string inCommandError, out string outComman
 	string commandString = controllerAddress.ToString() + CMD_TB;
 	// The error code is appended directly after "TB" without "?". The echo is still checked
 	// against commandString, which does not include the code.
-	string queryCommandError = commandString + inCommandError.ToString().Trim();
+	string queryCommandError = commandString + inCommandError.Trim();
 	string responseString = string.Empty;
 	StringBuilder response = new StringBuilder();
 
