@@ -272,8 +272,7 @@ namespace CommandInterfaceFCStepper
             {
                 // Exceptions from the port are logged and turned into FAILURE. Otherwise the
                 // wrapper's own return code is passed through.
-                int iRet = m_COM.Open(strDeviceKey, VCP_BAUDRATE);
-                return iRet;
+                return m_COM.Open(strDeviceKey, VCP_BAUDRATE);
             }
             catch (Exception ex)
             {
@@ -298,8 +297,7 @@ namespace CommandInterfaceFCStepper
             try
             {
                 // Close exceptions are also logged and mapped to FAILURE.
-                int iRet = m_COM.Close();
-                return iRet;
+                return m_COM.Close();
             }
             catch (Exception ex)
             {
@@ -2218,8 +2216,7 @@ public int TS(int controllerAddress, out string errorCode, out string controller
 
 			if (responseString.Length >= 4)
 			{
-				var subString = responseString.Substring(0, 4);
-				errorCode = GetTSError(subString);
+				errorCode = GetTSError(responseString.Substring(0, 4));
 			}
 			// The state is set only when at least two characters follow the four-character error
 			// field. With exactly four or five characters, controllerState stays empty while
@@ -2412,9 +2409,7 @@ public int ZT(int controllerAddress, out List<string> Parameters, out string err
 			LogResponseError("Error_005", out errstring, query, responseString);
 	}
 
-	int iRetValue = string.IsNullOrEmpty(errstring) ? SUCCESS : FAILURE;
-
-	return iRetValue;
+	return string.IsNullOrEmpty(errstring) ? SUCCESS : FAILURE;
 }
 #endregion FCStepper methods
 
