@@ -2093,12 +2093,12 @@ public int TH(int controllerAddress, out double SetPointPosition, out string err
 	// Prepare the command to write
 	string commandString = string.Format("{0}{1}", controllerAddress.ToString(), CMD_TH);
 	// No "?" is sent here, because TH is in the query-only list.
-	string queryHT = commandString;
+	string queryTH = commandString;
 	string responseString = string.Empty;
 	StringBuilder response = new StringBuilder();
 
 	// Write the request
-	int iRet = m_COM.Query(queryHT, ref response);
+	int iRet = m_COM.Query(queryTH, ref response);
 	responseString = response.ToString();
 	responseString = responseString.Trim();
 
