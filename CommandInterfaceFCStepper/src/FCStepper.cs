@@ -272,8 +272,7 @@ namespace CommandInterfaceFCStepper
             {
                 // Exceptions from the port are logged and turned into FAILURE. Otherwise the
                 // wrapper's own return code is passed through.
-                int iRet = m_COM.Open(strDeviceKey, VCP_BAUDRATE);
-                return iRet;
+                return m_COM.Open(strDeviceKey, VCP_BAUDRATE);
             }
             catch (Exception ex)
             {
@@ -298,8 +297,7 @@ namespace CommandInterfaceFCStepper
             try
             {
                 // Close exceptions are also logged and mapped to FAILURE.
-                int iRet = m_COM.Close();
-                return iRet;
+                return m_COM.Close();
             }
             catch (Exception ex)
             {
@@ -376,7 +374,7 @@ namespace CommandInterfaceFCStepper
                     if (command.Contains(QMark))
                     {
                         int iCmdIndex = command.IndexOf(QMark);
-                        if (iCmdIndex != FAILURE)
+                        if (iCmdIndex >= 0)
                             command = command.Substring(0, iCmdIndex);
                     }
                     response = responseBuilder.ToString();
@@ -2009,7 +2007,7 @@ public int TB(int controllerAddress, string inCommandError, out string outComman
 	string commandString = controllerAddress.ToString() + CMD_TB;
 	// The error code is appended directly after "TB" without "?". The echo is still checked
 	// against commandString, which does not include the code.
-	string queryCommandError = commandString + inCommandError.ToString().Trim();
+	string queryCommandError = commandString + inCommandError.Trim();
 	string responseString = string.Empty;
 	StringBuilder response = new StringBuilder();
 
@@ -2095,12 +2093,12 @@ public int TH(int controllerAddress, out double SetPointPosition, out string err
 	// Prepare the command to write
 	string commandString = string.Format("{0}{1}", controllerAddress.ToString(), CMD_TH);
 	// No "?" is sent here, because TH is in the query-only list.
-	string queryHT = commandString;
+	string queryTH = commandString;
 	string responseString = string.Empty;
 	StringBuilder response = new StringBuilder();
 
 	// Write the request
-	int iRet = m_COM.Query(queryHT, ref response);
+	int iRet = m_COM.Query(queryTH, ref response);
 	responseString = response.ToString();
 	responseString = responseString.Trim();
 
@@ -2218,8 +2216,7 @@ public int TS(int controllerAddress, out string errorCode, out string controller
 
 			if (responseString.Length >= 4)
 			{
-				var subString = responseString.Substring(0, 4);
-				errorCode = GetTSError(subString);
+				errorCode = GetTSError(responseString.Substring(0, 4));
 			}
 			// The state is set only when at least two characters follow the four-character error
 			// field. With exactly four or five characters, controllerState stays empty while
@@ -2412,9 +2409,7 @@ public int ZT(int controllerAddress, out List<string> Parameters, out string err
 			LogResponseError("Error_005", out errstring, query, responseString);
 	}
 
-	int iRetValue = string.IsNullOrEmpty(errstring) ? SUCCESS : FAILURE;
-
-	return iRetValue;
+	return string.IsNullOrEmpty(errstring) ? SUCCESS : FAILURE;
 }
 #endregion FCStepper methods
 
@@ -2589,10 +2584,10 @@ private string GetTSError(string errorTS)
 	string strError = string.Empty;
 
 	string strErrorTS = errorTS.ToUpper();
-	// Error_C1 is 0x10, so this parses the four-character error field as base 16. Example: "0022"
+	// This parses the four-character error field as base 16. Example: "0022"
 	// yields 0x22, which sets the Error_D2 and Error_C2 bits. Characters that are not hex digits
 	// make Convert throw, and nothing in this method catches that.
-	int iErrorTS = Convert.ToInt32(strErrorTS, Error_C1);
+	int iErrorTS = Convert.ToInt32(strErrorTS, 16);
 
 	// A zero code means no error bits are set, so an empty string is returned.
 	if (iErrorTS == 0)
