@@ -37,7 +37,7 @@ namespace Pelrevan.FCStepper
 
         #region Delegates
         // called by the thread that discovers the instrument
-        private delegate void SetProgressBasCurrentIndex(int index);   // Set the index value of the discovering progress bar
+        private delegate void SetProgressBarCurrentIndex(int index);   // Set the index value of the discovering progress bar
         private delegate int SetComboBox(int index);   // Fill the combo box of the axis
         private delegate void SetDiscoverButton(string strValue, bool bEnabled);  // Set the state of the discovering button
         private delegate void SetAddButton(bool bEnabled);    // Set the state of the Add button
@@ -78,7 +78,7 @@ namespace Pelrevan.FCStepper
 
         private Thread m_threadDiscover;  // Thread associated to the discover instrument action
         // For thread that discovers the instrument - GUI access
-        private SetProgressBasCurrentIndex m_setProgressBarDelegate; // Set the state of the discovering progress bar
+        private SetProgressBarCurrentIndex m_setProgressBarDelegate; // Set the state of the discovering progress bar
         private SetComboBox m_setDetectedAxisComboBoxDelegate; // Fill the combo box of the axis
         private SetDiscoverButton m_setDiscoverButtonDelegate; // Set the state of the discovering button
         private SetAddButton m_setAddButtonDelegate; // Set the state of the Add button
@@ -102,7 +102,7 @@ namespace Pelrevan.FCStepper
             {
                 // All five delegates must exist before the discover thread starts, because the
                 // Update* methods pass them to Invoke when called off the UI thread.
-                m_setProgressBarDelegate = new SetProgressBasCurrentIndex(UpdateCurrentprogressBar);
+                m_setProgressBarDelegate = new SetProgressBarCurrentIndex(UpdateCurrentprogressBar);
                 m_setDetectedAxisComboBoxDelegate = new SetComboBox(UpdateDetectedAxisComboBox);
                 m_setRemoveButtonDelegate = new SetRemoveButton(UpdateRemoveButton);
                 m_setAddButtonDelegate = new SetAddButton(UpdateAddButton);
@@ -336,8 +336,8 @@ namespace Pelrevan.FCStepper
                 string strResFile = m_strAppletName;
                 // These are the characters that Windows does not allow in file names. Each one is
                 // replaced so the caption can go into a file name.
-                char[] IlIegalChars = { '\\', '/', ':', '*', '?', '<', '>', '|' };
-                foreach (char c in IlIegalChars)
+                char[] illegalChars = { '\\', '/', ':', '*', '?', '<', '>', '|' };
+                foreach (char c in illegalChars)
                     strResFile = strResFile.Replace(c, '_'); // replace char not allowed for a file name
 
                 // The caption becomes part of the file name: "Pelrevan.FCStepper.Configuration.xml"
@@ -1523,9 +1523,9 @@ namespace Pelrevan.FCStepper
                 }
 
                 // Display in the list view box
-                foreach (DataRow dr1 in dt.Rows)
+                foreach (DataRow row in dt.Rows)
                 {
-                    var list = Array.ConvertAll(dr1.ItemArray,
+                    var list = Array.ConvertAll(row.ItemArray,
                     delegate(object o) { return o.ToString(); });
                     listViewAbout.Items.Add(new ListViewItem(list));
                 }
@@ -1623,8 +1623,8 @@ namespace Pelrevan.FCStepper
             Dictionary<int, double> position = new Dictionary<int, double>();
             if (m_ConexDevice != null)
                 position.Add(0, m_ConexDevice.CurrentPosition);
-            AppletToolBox.MemorizedPositionManager.MemorizePosition momorizedPosition = m_memorizedPositionManager[axis - 1].AddPosition(position);
-            InsertTextInStatusListBox(string.Format("{0} ({1}) {2}", momorizedPosition.Name, momorizedPosition.PointStr, Pelrevan.FCStepper.StandAlone.Properties.Resources.Position_Save));
+            AppletToolBox.MemorizedPositionManager.MemorizePosition memorizedPosition = m_memorizedPositionManager[axis - 1].AddPosition(position);
+            InsertTextInStatusListBox(string.Format("{0} ({1}) {2}", memorizedPosition.Name, memorizedPosition.PointStr, Pelrevan.FCStepper.StandAlone.Properties.Resources.Position_Save));
             }
         }
 
