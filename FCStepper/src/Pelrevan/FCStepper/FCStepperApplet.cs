@@ -290,7 +290,7 @@ namespace Pelrevan.FCStepper
                     for (int i = 0; i < NB_MAX_AXES; i++)
                     {
                         // Each axis gets its own manager; index i serves axis address i+1.
-                        m_memorizedPositionManager[i] = new AppletToolBox.MemorizedPositionManager((short)1);
+                        m_memorizedPositionManager[i] = new AppletToolBox.MemorizedPositionManager(1);
                         if (m_memorizedPositionManager[i] != null)
                         {
                             m_memorizedPositionManager[i].Changed += new AppletToolBox.MemorizedPositionManager.Handler3(memorizedPositionManager_Changed);
@@ -2099,7 +2099,7 @@ namespace Pelrevan.FCStepper
             {
                 progressBarAddressSetting.Value = 0;
                 progressBarAddressSetting.Visible = true;
-                progressBarAddressSetting.Value = MAX_NB_ASSEMBLIES;
+                progressBarAddressSetting.Value = 20;
 
                 // The address can only change in configuration mode. If entering it fails, nothing
                 // is changed and the bar is hidden.
