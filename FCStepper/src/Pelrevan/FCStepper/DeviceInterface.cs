@@ -735,7 +735,7 @@ namespace Pelrevan.FCStepper
                 int count = 0;
                 // The probe starts at the configured address, and a successful address is stored
                 // back into m_controllerAddress.
-                int i = m_controllerAddress;
+                int address = m_controllerAddress;
 
                 // Open instrument on specified instrument key
                 status = m_ConexInterface.OpenInstrument(InstrumentKey);
@@ -755,22 +755,22 @@ namespace Pelrevan.FCStepper
                         string errString = string.Empty;
                         string response  = string.Empty;
                         // Get Controller Version informations
-                        int queryResult = m_ConexInterface.VE(i, out response, out errString);
+                        int queryResult = m_ConexInterface.VE(address, out response, out errString);
 
                         // If VE command failed
                         if (!IsQuerySuccess(queryResult))
                         {
-                            m_formInterface.InsertTextInStatusListBox(string.Format("Address #{0}: {1}", i, Resources.Communication_Initialization_Fail));
+                            m_formInterface.InsertTextInStatusListBox(string.Format("Address #{0}: {1}", address, Resources.Communication_Initialization_Fail));
 
-                            if (i == NB_MAX_ADDRESS && count < NB_MAX_ADDRESS)
-                                i = 1;
+                            if (address == NB_MAX_ADDRESS && count < NB_MAX_ADDRESS)
+                                address = 1;
                             else
-                                i++;
+                                address++;
                         }
                         else
                         {
                             isConnected = true;
-                            m_controllerAddress = i;
+                            m_controllerAddress = address;
                             // Stored as received. GetControllerVersion stores the same answer
                             // trimmed.
                             m_controllerVersion = response;
