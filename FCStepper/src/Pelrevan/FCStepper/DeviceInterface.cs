@@ -1153,9 +1153,7 @@ namespace Pelrevan.FCStepper
         {
             // The caller builds the full command text, including the address prefix. On return,
             // response holds the controller's reply.
-            int errorCode = m_ConexInterface.WriteToInstrument(command, ref response, 0);
-
-            return errorCode;
+            return m_ConexInterface.WriteToInstrument(command, ref response, 0);
         }
 
         /// <summary>
@@ -1394,7 +1392,7 @@ namespace Pelrevan.FCStepper
                         // A reply of double.MinValue is ignored and the last cached value is kept,
                         // as in the other getters.
                         if (resp != double.MinValue)
-                            m_maxVelocity = (double)resp;
+                            m_maxVelocity = resp;
                     }
                     // ExitConfiguration checks the cached state, so the state is read first for it
                     // to see 0x14 and send PW 0.
@@ -1428,7 +1426,7 @@ namespace Pelrevan.FCStepper
                 else
                 {
                     if (resp != double.MinValue)
-                        m_currentVelocity = (double)resp;
+                        m_currentVelocity = resp;
                 }
             }
             return m_currentVelocity;
@@ -1455,7 +1453,7 @@ namespace Pelrevan.FCStepper
                 else
                 {
                     if (resp != double.MinValue)
-                        m_currentAcceleration = (double)resp;
+                        m_currentAcceleration = resp;
                 }
             }
             return m_currentAcceleration;
@@ -1582,7 +1580,7 @@ namespace Pelrevan.FCStepper
                     // Limits are relative to ReferencePosition: SL -5 with ReferencePosition 2.5
                     // gives -7.5.
                     if (resp != double.MinValue)
-                        m_leftEndOfRun = (double)resp - m_referencePosition;
+                        m_leftEndOfRun = resp - m_referencePosition;
                 }
             }
 
@@ -1625,7 +1623,7 @@ namespace Pelrevan.FCStepper
                 else
                 {
                     if (resp != double.MinValue)
-                        m_rightEndOfRun = (double)resp - m_referencePosition;
+                        m_rightEndOfRun = resp - m_referencePosition;
                 }
             }
 
@@ -1709,7 +1707,7 @@ namespace Pelrevan.FCStepper
                         // Positions are relative to ReferencePosition: TP 12.5 with
                         // ReferencePosition 2.5 gives 10.0.
                         if (resp != double.MinValue)
-                            m_currentPosition = (double)resp - m_referencePosition;
+                            m_currentPosition = resp - m_referencePosition;
                     }
                 }
             }
