@@ -293,7 +293,7 @@ namespace Pelrevan.FCStepper
                         m_memorizedPositionManager[i] = new AppletToolBox.MemorizedPositionManager(1);
                         if (m_memorizedPositionManager[i] != null)
                         {
-                            m_memorizedPositionManager[i].Changed += new AppletToolBox.MemorizedPositionManager.Handler3(memorizedPositionManager_Changed);
+                            m_memorizedPositionManager[i].Changed += new AppletToolBox.MemorizedPositionManager.ChangedHandler(memorizedPositionManager_Changed);
                             // The load keeps every stored entry; the next AddPosition trims
                             // the list to this buffer depth.
                             m_memorizedPositionManager[i].MaxMemorizePosition = m_configManager.Config.MemorizedPositions.BufferDepth;

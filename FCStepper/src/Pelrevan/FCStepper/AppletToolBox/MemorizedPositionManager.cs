@@ -58,19 +58,19 @@ namespace Pelrevan.FCStepper.AppletToolBox
 
         //Handlers Renamed, Deleted, Reseted, Inserted and Changed
         // are used When an item is renamed, deleted, added, etc.
-        public delegate void Handler1 (int index, string name);
-        public event Handler1 Renamed;
+        public delegate void RenamedHandler(int index, string name);
+        public event RenamedHandler Renamed;
 
-        public delegate void Handler4(int index, MemorizePosition newMemorizePosition);
-        public event Handler4 Inserted;
+        public delegate void InsertedHandler(int index, MemorizePosition newMemorizePosition);
+        public event InsertedHandler Inserted;
 
-        public delegate void Handler2(int index);
-        public event Handler2 Deleted;
+        public delegate void DeletedHandler(int index);
+        public event DeletedHandler Deleted;
 
-        public delegate void Handler3();
-        public event Handler3 Reseted;
+        public delegate void ChangedHandler();
+        public event ChangedHandler Reseted;
 
-        public event Handler3 Changed;
+        public event ChangedHandler Changed;
 
         public string ConfigurationString
         {
