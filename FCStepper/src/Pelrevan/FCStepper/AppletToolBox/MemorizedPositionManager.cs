@@ -194,10 +194,10 @@ namespace Pelrevan.FCStepper.AppletToolBox
             // inserted at the top. Listeners must apply Deleted before Inserted to stay in step.
             while (memorizePositions.Count >= maxMemorizePosition && memorizePositions.Count > 0)
             {
-                int Count = memorizePositions.Count - 1;
-                memorizePositions.RemoveAt(Count);
+                int lastIndex = memorizePositions.Count - 1;
+                memorizePositions.RemoveAt(lastIndex);
                 if (Deleted != null)
-                    Deleted(Count);
+                    Deleted(lastIndex);
             }
             memorizePositions.Insert(0, newMemorizePosition);
             currentMemorizePositionsIndex++;
