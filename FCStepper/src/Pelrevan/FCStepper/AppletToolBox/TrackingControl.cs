@@ -22,8 +22,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 		//constants
 		private const int MAX_AXES = 2;
 		/// <summary>
-		/// Used both as the tracking loop period in ms and as the number of cells a cursor
-		/// coordinate is snapped to in CursorPositionToControllerPosition.
+		/// Period of the tracking loop in ms.
 		/// </summary>
 		private const int TEMPO = 100;
 		private const double DEFAULT_STAGE_MIN = -1;
@@ -658,7 +657,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
         private double CursorPositionToControllerPosition(int Type, double CursorPosition)
 		{
 			double ControllerPosition = 0;
-			int ITEM_MAX = TEMPO;
+			int ITEM_MAX = 100;
 
             //inversion du sens
             if (m_negativeAxis[Type])
