@@ -200,9 +200,9 @@ namespace Pelrevan.FCStepper.AppletToolBox
                     m_precisionPurcent[1] = precision;
 
 				//affichage pourcent précision precision
-				double ITEM_MAX = 100.0 - precision * 100.0;
-				progressBarSensibility.Value = (int)ITEM_MAX;
-				toolTipSensibility.SetToolTip(progressBarSensibility, ITEM_MAX.ToString("F2", CultureInfo.CurrentCulture.NumberFormat) + "%");
+				double sensibility = 100.0 - precision * 100.0;
+				progressBarSensibility.Value = (int)sensibility;
+				toolTipSensibility.SetToolTip(progressBarSensibility, sensibility.ToString("F2", CultureInfo.CurrentCulture.NumberFormat) + "%");
 			}
 		}
 
@@ -651,20 +651,20 @@ namespace Pelrevan.FCStepper.AppletToolBox
         /// <summary>
         /// Convert a cursor position to controller position
         /// </summary>
-        /// <param name="Type">X = 0, Y = 1</param>
+        /// <param name="axis">X = 0, Y = 1</param>
         /// <param name="CursorPosition">cursor position</param>
         /// <returns>controller position (mm or deg)</returns>
-        private double CursorPositionToControllerPosition(int Type, double CursorPosition)
+        private double CursorPositionToControllerPosition(int axis, double CursorPosition)
 		{
 			double ControllerPosition = 0;
 			int ITEM_MAX = 100;
 
             //inversion du sens
-            if (m_negativeAxis[Type])
-                CursorPosition = m_MAX[Type] - CursorPosition + m_MIN[Type];
+            if (m_negativeAxis[axis])
+                CursorPosition = m_MAX[axis] - CursorPosition + m_MIN[axis];
 
             int row;
-            switch(Type)
+            switch(axis)
 			{
                 case 0:
                     row = (int)(ITEM_MAX * ((CursorPosition - m_MIN[0])) / (m_MAX[0] - m_MIN[0]));
@@ -848,9 +848,9 @@ namespace Pelrevan.FCStepper.AppletToolBox
         private void UpdatePanelLimits()
 		{
 			// Save previous position
-            int[] ControllerPosition = new int[MAX_AXES];
-            ControllerPosition[0] = m_positionRect.X;
-            ControllerPosition[1] = m_positionRect.Y;
+            int[] cursorPosition = new int[MAX_AXES];
+            cursorPosition[0] = m_positionRect.X;
+            cursorPosition[1] = m_positionRect.Y;
 
             // Retrieve "real" position
 			m_positionRect.Height = CURSOR_HEIGHT;
@@ -882,7 +882,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                             // The first call may slide the window onto the stage position; the
                             // second gives the rectangle corner in that window.
                             m_cursorCurrentPosition[axis] = ControllerPositionToCursorPosition(axis, m_currentPosition[axis], true, false);
-                            ControllerPosition[axis] = ControllerPositionToCursorPosition(axis, m_currentPosition[axis], false, true);
+                            cursorPosition[axis] = ControllerPositionToCursorPosition(axis, m_currentPosition[axis], false, true);
 					}
 
                     double panelCenter = m_currentMinPosition[axis] + m_currentAmplitude[axis] / 2;
@@ -890,14 +890,14 @@ namespace Pelrevan.FCStepper.AppletToolBox
                     {
                         case 0:
                             //new rectangle position
-                            m_positionRect.X = ControllerPosition[axis];
+                            m_positionRect.X = cursorPosition[axis];
 
                             //label
                             labelAmplitudeX.Text = m_currentAmplitude[axis].ToString(STR_FORMAT_DOUBLE, CultureInfo.CurrentCulture.NumberFormat);
                             break;
                         case 1:
                             //new rectangle position
-                            m_positionRect.Y = ControllerPosition[axis];
+                            m_positionRect.Y = cursorPosition[axis];
 
                             labelAmplitudeY.Text = m_currentAmplitude[axis].ToString(STR_FORMAT_DOUBLE, CultureInfo.CurrentCulture.NumberFormat);
                             break;
