@@ -218,7 +218,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             // 315x287, the centre is (157,143), so m_Coef_B[1] = (int)(0.25*157) = 39 and
             // m_Coef_B[0] = 143/4 = 35.
             m_Coef_B[1] = (int)(COEF_Av * m_CENTERPoint.X);
-            m_Coef_B[0] = (int)(m_CENTERPoint.Y / 4);
+            m_Coef_B[0] = m_CENTERPoint.Y / 4;
 
             m_zoomPosition = PRECISION_MAX;
             double precision = 0;
@@ -485,7 +485,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             m_mousePositionCurrent.Y = m_CENTERPoint.Y;
 
             m_Coef_B[1] = (int)(COEF_Av * m_CENTERPoint.X);
-            m_Coef_B[0] = (int)(m_CENTERPoint.Y / 4); ;
+            m_Coef_B[0] = m_CENTERPoint.Y / 4;
 
             m_cursorCurrentPosition[X] = m_CENTERPoint.X;
             m_cursorCurrentPosition[Y] = m_CENTERPoint.Y;
@@ -553,7 +553,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                         // With bRectangleCoord, the result is the top-left corner of the dot
                         // rather than its centre.
                         if (bRectangleCoord)
-                            val -= (int)(m_positionRect.Width / 2);
+                            val -= m_positionRect.Width / 2;
                         break;
                     case 1:
                         // Axis 1 is measured from the window maximum because screen Y increases
@@ -561,7 +561,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                         val = (int)(m_MIN[axis] + Math.Abs(m_currentMaxPosition[axis] - ControllerPosition) *
                             (m_MAX[axis] - m_MIN[axis]) / (m_currentMaxPosition[axis] - m_currentMinPosition[axis]));
                         if (bRectangleCoord)
-                            val -= (int)(m_positionRect.Height / 2);
+                            val -= m_positionRect.Height / 2;
                         break;
                 }
 

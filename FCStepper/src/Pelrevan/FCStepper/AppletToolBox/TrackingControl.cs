@@ -633,14 +633,14 @@ namespace Pelrevan.FCStepper.AppletToolBox
                         CursorPosition = (int)(m_MIN[axis] + (Math.Abs(ControllerPosition - m_currentMinPosition[axis]) * (m_MAX[axis] - m_MIN[axis]) / (m_currentMaxPosition[axis] - m_currentMinPosition[axis])));
 
                         if (bRectangleCoord)
-                            CursorPosition -= (int)(m_positionRect.Width / 2);
+                            CursorPosition -= m_positionRect.Width / 2;
                         break;
 
                     case 1:
                         CursorPosition = (int)(m_MIN[axis] + (Math.Abs(m_currentMaxPosition[axis] - ControllerPosition) * (m_MAX[axis] - m_MIN[axis]) / (m_currentMaxPosition[axis] - m_currentMinPosition[axis])));
 
                         if (bRectangleCoord)
-                            CursorPosition -= (int)(m_positionRect.Height / 2);
+                            CursorPosition -= m_positionRect.Height / 2;
                         break;
                 }
             }
@@ -680,7 +680,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                     break;
                 case 1:
                     //en y l 'origine du graphe est sur le max stage
-                    row = (int)(ITEM_MAX * ((double)(CursorPosition - m_MIN[1])) / (m_MAX[1] - m_MIN[1]));
+                    row = (int)(ITEM_MAX * ((CursorPosition - m_MIN[1])) / (m_MAX[1] - m_MIN[1]));
                     CursorPosition = ((m_MAX[1] - m_MIN[1]) * (row + 1 )) / ITEM_MAX;
 
                     if (CursorPosition >= m_MIN[1] && CursorPosition <= m_MAX[1])
@@ -801,7 +801,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 				{
 					// With X hidden, the cursor and its target are pinned to the horizontal centre
 					// on every paint.
-					m_positionRect.X = (int)(m_centerPoint.X - m_positionRect.Width / 2);
+					m_positionRect.X = m_centerPoint.X - m_positionRect.Width / 2;
 					m_cursorCurrentPosition[0] = m_centerPoint.X;
                     m_cursorTargetPosition[0] = m_centerPoint.X;
 
@@ -823,7 +823,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 				}
 				else
 				{
-					m_positionRect.Y = (int)(m_centerPoint.Y - m_positionRect.Height / 2);
+					m_positionRect.Y = m_centerPoint.Y - m_positionRect.Height / 2;
 					m_cursorCurrentPosition[1] = m_centerPoint.Y;
                     m_cursorTargetPosition[1] = m_centerPoint.Y;
 
