@@ -569,11 +569,11 @@ namespace Pelrevan.FCStepper.AppletToolBox
             return val;
         }
 
-        private double CursorPositionToControllerPosition(int Type, double CursorPosition)
+        private double CursorPositionToControllerPosition(int axis, double CursorPosition)
         {
             double controllerPosition = 0;
 
-            switch (Type)
+            switch (axis)
             {
                 case 0:
                     if (CursorPosition > m_MIN[0] && CursorPosition < m_MAX[0])
@@ -623,10 +623,10 @@ namespace Pelrevan.FCStepper.AppletToolBox
             return val;
         }
 
-        private double CursorPositionToPercentage(int Type, double CursorMousePosition)
+        private double CursorPositionToPercentage(int axis, double CursorMousePosition)
         {
             double Percentage = 0;
-            switch (Type)
+            switch (axis)
             {
                 case 0:
                     if (CursorMousePosition >= m_MIN[0] && CursorMousePosition <= m_MAX[0])
@@ -649,7 +649,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             // is flattened. The axis inversion is applied after the curve, so the result stays in
             // -100..100.
             Percentage = Math.Pow(Percentage, 3) * 100;
-            if (m_negativeAxis[Type])
+            if (m_negativeAxis[axis])
                 Percentage *= -1;
             return Percentage;
         }
