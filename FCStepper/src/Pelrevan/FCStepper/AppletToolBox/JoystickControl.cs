@@ -474,8 +474,8 @@ namespace Pelrevan.FCStepper.AppletToolBox
             m_MAX[0] = panelPositionJoystick.Size.Width;
             m_LENGTH[1] = m_MAX[1] - m_MIN[1];
             m_LENGTH[0] = m_MAX[0] - m_MIN[0];
-            m_RATIO[1] = PRECISION_MAX;
-            m_RATIO[0] = PRECISION_MAX;
+            m_RATIO[1] = 1;
+            m_RATIO[0] = 1;
             m_GRID_STEP[1] = m_LENGTH[1] / NB_DIV;
             m_GRID_STEP[0] = m_LENGTH[0] / NB_DIV;
 
