@@ -110,9 +110,9 @@ namespace Pelrevan.FCStepper.CommonApplet.AppletToolBox.Controls
             bool bReadyToMove = true;
             // Wait per check is the polling interval plus 150 ms, capped at 1000 ms, e.g. a 200 ms
             // interval gives 350 ms and 900 ms gives 1000.
-            int m_iPollingInterval = Device.PollingInterval + 150;	//To have enought time to execute polling commands
-            if (m_iPollingInterval > 1000)
-                m_iPollingInterval = 1000;
+            int pollingInterval = Device.PollingInterval + 150;	//To have enought time to execute polling commands
+            if (pollingInterval > 1000)
+                pollingInterval = 1000;
             //Move to the Target position
             //In the MOTIONPROFILE applet the state is update thanks to the polling binded with the labels timer. This timer was stopped with this line
             //  of code : m_device.StopPolling(); This is the same action we don't start polling, that why we need to update periodically now :
@@ -121,7 +121,7 @@ namespace Pelrevan.FCStepper.CommonApplet.AppletToolBox.Controls
             while (bReadyToMove)
             {
                 //  2 - We wait for the polling time
-                Thread.Sleep(m_iPollingInterval);
+                Thread.Sleep(pollingInterval);
                 // 3 - We ask the state and the position
                 Device.UpdateControllerState();//Because we stopped polling
                 bReadyToMove = Device.IsMoving();
