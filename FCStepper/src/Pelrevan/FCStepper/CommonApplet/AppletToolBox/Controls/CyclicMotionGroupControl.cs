@@ -169,8 +169,7 @@ namespace Pelrevan.FCStepper.CommonApplet.AppletToolBox.Controls
                 {
                     if (m_startCycle && bReadyToMove)
                     {
-                        string temp = i.ToString() + "/" + loopNumber.ToString();
-                        UpdateCurrentLoopTextbox(temp);
+                        UpdateCurrentLoopTextbox(i.ToString() + "/" + loopNumber.ToString());
                         bReadyToMove = cyclicCommand(i, targetMotionControl2.Target.Trim());
                         if (dwellTime > 0)
                             Thread.Sleep(dwellTime);
