@@ -232,17 +232,17 @@ namespace Pelrevan.FCStepper.AppletToolBox
 				if(m_device != null)
 				{
 					string strDescription = string.Empty;
-					string strVersion = string.Empty;
+					string strModel = string.Empty;
 					string strSN = string.Empty;
-					string strPower = string.Empty;
+					string strError = string.Empty;
 					//------Get Axis from controller------
-					int iResult = m_device.GetAxisInformations(address, out strVersion, out strSN, out strPower);
+					int iResult = m_device.GetAxisInformations(address, out strModel, out strSN, out strError);
 					// Only a result of 0 from GetAxisInformations adds an item; any other result
 					// is silently ignored.
 					if(iResult == 0)
 					{
 						// The description has no "address:" prefix here, so AddItem adds it.
-						strDescription = string.Format("{0} {1}",strVersion,strSN);
+						strDescription = string.Format("{0} {1}",strModel,strSN);
 						this.AddItem(address, strDescription);
 					}
 				}
@@ -261,17 +261,17 @@ namespace Pelrevan.FCStepper.AppletToolBox
 			if(m_device != null)
 			{
 				string strDescription = string.Empty;
-				string strVersion = string.Empty;
+				string strModel = string.Empty;
 				string strSN = string.Empty;
-				string strPower = string.Empty;
+				string strError = string.Empty;
 				//------Get Axis from controller------
-				int iResult = m_device.GetAxisInformations(address, out strVersion, out strSN, out strPower);
+				int iResult = m_device.GetAxisInformations(address, out strModel, out strSN, out strError);
 				if(iResult == 0)
 				{
 					// If the address is not listed, SearchAddress returns -1 and Replace shows an
 					// error message box; the assignments that follow still set the index to -1.
 					int iIndex = SearchAddress(address);
-					strDescription = string.Format("{0}: {1} {2}",address, strVersion, strSN);
+					strDescription = string.Format("{0}: {1} {2}",address, strModel, strSN);
 					this.Replace(iIndex, strDescription);
 					m_currentIndex = iIndex;
 					this.SelectedIndex = iIndex;
