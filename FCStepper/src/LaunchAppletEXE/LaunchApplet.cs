@@ -174,11 +174,11 @@ namespace LaunchAppletEXE {
           }
 
           else if (numberOfSelectedDevices == 1) {
-            Pelrevan.FCStepper.FCStepperApplet applet4CPS = new Pelrevan.FCStepper.FCStepperApplet();
+            Pelrevan.FCStepper.FCStepperApplet applet = new Pelrevan.FCStepper.FCStepperApplet();
 
-            if (applet4CPS != null) {
+            if (applet != null) {
               //Prepare starting the Applet and launch the Applet ... catch the applet closing event  
-              applet4CPS.FormClosing += new FormClosingEventHandler(cs_FormClosing);
+              applet.FormClosing += new FormClosingEventHandler(cs_FormClosing);
               m_paramName[0] = KEY_SELECTED_COM;
               m_paramValue[0] = selectedDeviceFromList[0];
 
@@ -197,12 +197,12 @@ namespace LaunchAppletEXE {
               // Lets the note label repaint before StartApplet holds the UI thread.
               Application.DoEvents();
 
-              applet4CPS.StartApplet(m_paramName, m_paramValue);
-              bool isOpened = applet4CPS.IsOpened();
+              applet.StartApplet(m_paramName, m_paramValue);
+              bool isOpened = applet.IsOpened();
               if (isOpened) {
-                applet4CPS.EnableLog(m_logEnabled);
+                applet.EnableLog(m_logEnabled);
 
-                applet4CPS.Show();
+                applet.Show();
                 // Hidden rather than closed, because closing this form runs
                 // LaunchApplet_FormClosing, which ends the process.
                 this.Hide();
