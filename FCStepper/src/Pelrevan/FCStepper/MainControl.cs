@@ -371,9 +371,8 @@ namespace Pelrevan.FCStepper
             }
             else if (m_Device.IsInConfiguration())
             {
-                // C# has no octal literals, so 0870 is read as 870 milliseconds, twice the 435 ms
-                // blink used while homing or moving.
-                this.ledAppletStatus.BlinkInterval = new TimeSpan(0, 0, 0, 0, 0870);
+                // 870 milliseconds, twice the 435 ms blink used while homing or moving.
+                this.ledAppletStatus.BlinkInterval = new TimeSpan(0, 0, 0, 0, 870);
                 ledAppletStatus.BlinkMode = StateLed.LedBlinkMode.Blink;
                 ledAppletStatus.OnColor = Color.Red;
                 ledAppletStatus.OffColor = Color.Black;
@@ -439,7 +438,7 @@ namespace Pelrevan.FCStepper
                 ledAppletStatus.OnColor = Color.GreenYellow;
                 ledAppletStatus.OffColor = Color.Black;
                 ledAppletStatus.BlinkMode = StateLed.LedBlinkMode.Blink;
-                this.ledAppletStatus.BlinkInterval = new TimeSpan(0, 0, 0, 0, 0870);
+                this.ledAppletStatus.BlinkInterval = new TimeSpan(0, 0, 0, 0, 870);
 
                 m_instrumentStateVal = Properties.Resources.Disable;
                 m_statusVal = Properties.Resources.Not_Initialized;
@@ -466,7 +465,7 @@ namespace Pelrevan.FCStepper
                 ledAppletStatus.OnColor = Color.GreenYellow;
                 ledAppletStatus.OffColor = Color.Black;
                 ledAppletStatus.BlinkMode = StateLed.LedBlinkMode.Blink;
-                this.ledAppletStatus.BlinkInterval = new TimeSpan(0, 0, 0, 0, 0870);
+                this.ledAppletStatus.BlinkInterval = new TimeSpan(0, 0, 0, 0, 870);
 
                 this.m_instrumentStateVal = Properties.Resources.Disable;
                 this.m_statusVal = Properties.Resources.Not_Initialized;
