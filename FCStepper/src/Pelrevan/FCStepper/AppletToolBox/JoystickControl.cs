@@ -240,7 +240,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                 m_currentMaxPosition[i] = m_stageMaxPosition[i];
                 m_currentCenterPosition[i] = m_stageCenterPosition[i];
                 m_currentAmplitude[i] = m_stageAmplitude[i];
-                m_currentScale[i] = m_stageAmplitude[i] / 10;
+                m_currentScale[i] = m_stageAmplitude[i] / NB_DIV;
                 if (i == Y)
                     m_cursorCurrentPosition[i] = m_CENTERPoint.Y;
                 else

@@ -395,7 +395,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             m_currentCenterPosition[axis] = m_stageCenterPosition[axis];
             m_currentAmplitude[axis] = m_stageAmplitude[axis];
             // Ten grid divisions, so one grid cell equals a tenth of the amplitude.
-            m_currentScale[axis] = m_stageAmplitude[axis] / 10;
+            m_currentScale[axis] = m_stageAmplitude[axis] / NB_DIV;
 
             // Both minimum fractions are recomputed even when only one axis changes, because they
             // depend on the current stage amplitudes.
