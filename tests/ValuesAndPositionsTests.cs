@@ -7,7 +7,7 @@ using Pelrevan.FCStepper.AppletToolBox;
 using Xunit;
 
 /// <summary>
-/// Issue 8, jobs 4 to 6: the Main page's motion values, the memorized positions and the
+/// The Main page's motion values, the memorized positions and the
 /// Parameters page, run from the launcher against the simulated controller.
 /// </summary>
 public class ValuesAndPositionsTests
