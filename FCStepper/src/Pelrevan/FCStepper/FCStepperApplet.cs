@@ -437,14 +437,14 @@ namespace Pelrevan.FCStepper
         /// <summary>
         /// Update the visible attribute of the tab pages depending on the selected addess
         /// </summary>
-        public void UpdateTabVisible(bool isExit)
+        public void UpdateTabVisible(bool hasDevice)
         {
             // The Main page goes in at index 1 and Diagnostics right after it. Each is inserted
             // only when missing, so repeated calls never add a page twice.
             int pageIndex = 1;
             // A false argument means there is no device, and the pages that need a controller are
             // removed.
-            if (!isExit)
+            if (!hasDevice)
             {
                 if (tabControl.TabPages.Contains(tabPageMain)) tabControl.TabPages.Remove(tabPageMain);
                 if (tabControl.TabPages.Contains(tabPageDiagnostics)) tabControl.TabPages.Remove(tabPageDiagnostics);
