@@ -428,7 +428,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             if (m_bShowAxis[1] && m_bShowAxis[0])
             {
                 // These four dotted lines show the dead-zone borders used in
-                // UpdateJogValueFormMouseLocation. Two lines have slope ±COEF_Av and two have
+                // UpdateJogValueFromMouseLocation. Two lines have slope ±COEF_Av and two have
                 // slope ±COEF_Au, each offset from the centre by m_Coef_B.
                 e.Graphics.DrawLine(myPen, m_MIN[0], (int)(COEF_Av * m_MIN[0]) + Y_minus_Coef_B,
                     m_MAX[0], (int)(COEF_Av * m_MAX[0]) + Y_minus_Coef_B);
@@ -944,12 +944,12 @@ namespace Pelrevan.FCStepper.AppletToolBox
                 m_cursor[X] = m_mousePositionCurrent.X;
                 m_cursor[Y] = m_mousePositionCurrent.Y;
 
-                UpdateJogValueFormMouseLocation();
+                UpdateJogValueFromMouseLocation();
                 panelPositionJoystick.Invalidate();
             }
         }
 
-        private void UpdateJogValueFormMouseLocation()
+        private void UpdateJogValueFromMouseLocation()
         {
             double[] val = new double[MAX_AXES];
 
