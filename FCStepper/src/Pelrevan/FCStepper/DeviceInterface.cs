@@ -735,7 +735,7 @@ namespace Pelrevan.FCStepper
                 int count = 0;
                 // The probe starts at the configured address, and a successful address is stored
                 // back into m_controllerAddress.
-                int i = m_controllerAddress;
+                int address = m_controllerAddress;
 
                 // Open instrument on specified instrument key
                 status = m_ConexInterface.OpenInstrument(InstrumentKey);
@@ -755,22 +755,22 @@ namespace Pelrevan.FCStepper
                         string errString = string.Empty;
                         string response  = string.Empty;
                         // Get Controller Version informations
-                        int queryResult = m_ConexInterface.VE(i, out response, out errString);
+                        int queryResult = m_ConexInterface.VE(address, out response, out errString);
 
                         // If VE command failed
                         if (!IsQuerySuccess(queryResult))
                         {
-                            m_formInterface.InsertTextInStatusListBox(string.Format("Address #{0}: {1}", i, Resources.Communication_Initialization_Fail));
+                            m_formInterface.InsertTextInStatusListBox(string.Format("Address #{0}: {1}", address, Resources.Communication_Initialization_Fail));
 
-                            if (i == NB_MAX_ADDRESS && count < NB_MAX_ADDRESS)
-                                i = 1;
+                            if (address == NB_MAX_ADDRESS && count < NB_MAX_ADDRESS)
+                                address = 1;
                             else
-                                i++;
+                                address++;
                         }
                         else
                         {
                             isConnected = true;
-                            m_controllerAddress = i;
+                            m_controllerAddress = address;
                             // Stored as received. GetControllerVersion stores the same answer
                             // trimmed.
                             m_controllerVersion = response;
@@ -1153,9 +1153,7 @@ namespace Pelrevan.FCStepper
         {
             // The caller builds the full command text, including the address prefix. On return,
             // response holds the controller's reply.
-            int errorCode = m_ConexInterface.WriteToInstrument(command, ref response, 0);
-
-            return errorCode;
+            return m_ConexInterface.WriteToInstrument(command, ref response, 0);
         }
 
         /// <summary>
@@ -1394,7 +1392,7 @@ namespace Pelrevan.FCStepper
                         // A reply of double.MinValue is ignored and the last cached value is kept,
                         // as in the other getters.
                         if (resp != double.MinValue)
-                            m_maxVelocity = (double)resp;
+                            m_maxVelocity = resp;
                     }
                     // ExitConfiguration checks the cached state, so the state is read first for it
                     // to see 0x14 and send PW 0.
@@ -1428,7 +1426,7 @@ namespace Pelrevan.FCStepper
                 else
                 {
                     if (resp != double.MinValue)
-                        m_currentVelocity = (double)resp;
+                        m_currentVelocity = resp;
                 }
             }
             return m_currentVelocity;
@@ -1455,7 +1453,7 @@ namespace Pelrevan.FCStepper
                 else
                 {
                     if (resp != double.MinValue)
-                        m_currentAcceleration = (double)resp;
+                        m_currentAcceleration = resp;
                 }
             }
             return m_currentAcceleration;
@@ -1582,7 +1580,7 @@ namespace Pelrevan.FCStepper
                     // Limits are relative to ReferencePosition: SL -5 with ReferencePosition 2.5
                     // gives -7.5.
                     if (resp != double.MinValue)
-                        m_leftEndOfRun = (double)resp - m_referencePosition;
+                        m_leftEndOfRun = resp - m_referencePosition;
                 }
             }
 
@@ -1625,7 +1623,7 @@ namespace Pelrevan.FCStepper
                 else
                 {
                     if (resp != double.MinValue)
-                        m_rightEndOfRun = (double)resp - m_referencePosition;
+                        m_rightEndOfRun = resp - m_referencePosition;
                 }
             }
 
@@ -1709,7 +1707,7 @@ namespace Pelrevan.FCStepper
                         // Positions are relative to ReferencePosition: TP 12.5 with
                         // ReferencePosition 2.5 gives 10.0.
                         if (resp != double.MinValue)
-                            m_currentPosition = (double)resp - m_referencePosition;
+                            m_currentPosition = resp - m_referencePosition;
                     }
                 }
             }

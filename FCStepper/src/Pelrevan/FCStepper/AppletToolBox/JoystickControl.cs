@@ -218,7 +218,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             // 315x287, the centre is (157,143), so m_Coef_B[1] = (int)(0.25*157) = 39 and
             // m_Coef_B[0] = 143/4 = 35.
             m_Coef_B[1] = (int)(COEF_Av * m_CENTERPoint.X);
-            m_Coef_B[0] = (int)(m_CENTERPoint.Y / 4);
+            m_Coef_B[0] = m_CENTERPoint.Y / 4;
 
             m_zoomPosition = PRECISION_MAX;
             double precision = 0;
@@ -240,7 +240,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                 m_currentMaxPosition[i] = m_stageMaxPosition[i];
                 m_currentCenterPosition[i] = m_stageCenterPosition[i];
                 m_currentAmplitude[i] = m_stageAmplitude[i];
-                m_currentScale[i] = m_stageAmplitude[i] / 10;
+                m_currentScale[i] = m_stageAmplitude[i] / NB_DIV;
                 if (i == Y)
                     m_cursorCurrentPosition[i] = m_CENTERPoint.Y;
                 else
@@ -428,7 +428,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             if (m_bShowAxis[1] && m_bShowAxis[0])
             {
                 // These four dotted lines show the dead-zone borders used in
-                // UpdateJogValueFormMouseLocation. Two lines have slope ±COEF_Av and two have
+                // UpdateJogValueFromMouseLocation. Two lines have slope ±COEF_Av and two have
                 // slope ±COEF_Au, each offset from the centre by m_Coef_B.
                 e.Graphics.DrawLine(myPen, m_MIN[0], (int)(COEF_Av * m_MIN[0]) + Y_minus_Coef_B,
                     m_MAX[0], (int)(COEF_Av * m_MAX[0]) + Y_minus_Coef_B);
@@ -474,8 +474,8 @@ namespace Pelrevan.FCStepper.AppletToolBox
             m_MAX[0] = panelPositionJoystick.Size.Width;
             m_LENGTH[1] = m_MAX[1] - m_MIN[1];
             m_LENGTH[0] = m_MAX[0] - m_MIN[0];
-            m_RATIO[1] = PRECISION_MAX;
-            m_RATIO[0] = PRECISION_MAX;
+            m_RATIO[1] = 1;
+            m_RATIO[0] = 1;
             m_GRID_STEP[1] = m_LENGTH[1] / NB_DIV;
             m_GRID_STEP[0] = m_LENGTH[0] / NB_DIV;
 
@@ -485,7 +485,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             m_mousePositionCurrent.Y = m_CENTERPoint.Y;
 
             m_Coef_B[1] = (int)(COEF_Av * m_CENTERPoint.X);
-            m_Coef_B[0] = (int)(m_CENTERPoint.Y / 4); ;
+            m_Coef_B[0] = m_CENTERPoint.Y / 4;
 
             m_cursorCurrentPosition[X] = m_CENTERPoint.X;
             m_cursorCurrentPosition[Y] = m_CENTERPoint.Y;
@@ -553,7 +553,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                         // With bRectangleCoord, the result is the top-left corner of the dot
                         // rather than its centre.
                         if (bRectangleCoord)
-                            val -= (int)(m_positionRect.Width / 2);
+                            val -= m_positionRect.Width / 2;
                         break;
                     case 1:
                         // Axis 1 is measured from the window maximum because screen Y increases
@@ -561,7 +561,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                         val = (int)(m_MIN[axis] + Math.Abs(m_currentMaxPosition[axis] - ControllerPosition) *
                             (m_MAX[axis] - m_MIN[axis]) / (m_currentMaxPosition[axis] - m_currentMinPosition[axis]));
                         if (bRectangleCoord)
-                            val -= (int)(m_positionRect.Height / 2);
+                            val -= m_positionRect.Height / 2;
                         break;
                 }
 
@@ -569,11 +569,11 @@ namespace Pelrevan.FCStepper.AppletToolBox
             return val;
         }
 
-        private double CursorPositionToControllerPosition(int Type, double CursorPosition)
+        private double CursorPositionToControllerPosition(int axis, double CursorPosition)
         {
             double controllerPosition = 0;
 
-            switch (Type)
+            switch (axis)
             {
                 case 0:
                     if (CursorPosition > m_MIN[0] && CursorPosition < m_MAX[0])
@@ -623,10 +623,10 @@ namespace Pelrevan.FCStepper.AppletToolBox
             return val;
         }
 
-        private double CursorPositionToPercentage(int Type, double CursorMousePosition)
+        private double CursorPositionToPercentage(int axis, double CursorMousePosition)
         {
             double Percentage = 0;
-            switch (Type)
+            switch (axis)
             {
                 case 0:
                     if (CursorMousePosition >= m_MIN[0] && CursorMousePosition <= m_MAX[0])
@@ -649,7 +649,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             // is flattened. The axis inversion is applied after the curve, so the result stays in
             // -100..100.
             Percentage = Math.Pow(Percentage, 3) * 100;
-            if (m_negativeAxis[Type])
+            if (m_negativeAxis[axis])
                 Percentage *= -1;
             return Percentage;
         }
@@ -944,12 +944,12 @@ namespace Pelrevan.FCStepper.AppletToolBox
                 m_cursor[X] = m_mousePositionCurrent.X;
                 m_cursor[Y] = m_mousePositionCurrent.Y;
 
-                UpdateJogValueFormMouseLocation();
+                UpdateJogValueFromMouseLocation();
                 panelPositionJoystick.Invalidate();
             }
         }
 
-        private void UpdateJogValueFormMouseLocation()
+        private void UpdateJogValueFromMouseLocation()
         {
             double[] val = new double[MAX_AXES];
 

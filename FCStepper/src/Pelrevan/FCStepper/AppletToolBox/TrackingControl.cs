@@ -22,8 +22,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 		//constants
 		private const int MAX_AXES = 2;
 		/// <summary>
-		/// Used both as the tracking loop period in ms and as the number of cells a cursor
-		/// coordinate is snapped to in CursorPositionToControllerPosition.
+		/// Period of the tracking loop in ms.
 		/// </summary>
 		private const int TEMPO = 100;
 		private const double DEFAULT_STAGE_MIN = -1;
@@ -201,9 +200,9 @@ namespace Pelrevan.FCStepper.AppletToolBox
                     m_precisionPurcent[1] = precision;
 
 				//affichage pourcent précision precision
-				double ITEM_MAX = 100.0 - precision * 100.0;
-				progressBarSensibility.Value = (int)ITEM_MAX;
-				toolTipSensibility.SetToolTip(progressBarSensibility, ITEM_MAX.ToString("F2", CultureInfo.CurrentCulture.NumberFormat) + "%");
+				double sensibility = 100.0 - precision * 100.0;
+				progressBarSensibility.Value = (int)sensibility;
+				toolTipSensibility.SetToolTip(progressBarSensibility, sensibility.ToString("F2", CultureInfo.CurrentCulture.NumberFormat) + "%");
 			}
 		}
 
@@ -396,7 +395,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
             m_currentCenterPosition[axis] = m_stageCenterPosition[axis];
             m_currentAmplitude[axis] = m_stageAmplitude[axis];
             // Ten grid divisions, so one grid cell equals a tenth of the amplitude.
-            m_currentScale[axis] = m_stageAmplitude[axis] / 10;
+            m_currentScale[axis] = m_stageAmplitude[axis] / NB_DIV;
 
             // Both minimum fractions are recomputed even when only one axis changes, because they
             // depend on the current stage amplitudes.
@@ -634,14 +633,14 @@ namespace Pelrevan.FCStepper.AppletToolBox
                         CursorPosition = (int)(m_MIN[axis] + (Math.Abs(ControllerPosition - m_currentMinPosition[axis]) * (m_MAX[axis] - m_MIN[axis]) / (m_currentMaxPosition[axis] - m_currentMinPosition[axis])));
 
                         if (bRectangleCoord)
-                            CursorPosition -= (int)(m_positionRect.Width / 2);
+                            CursorPosition -= m_positionRect.Width / 2;
                         break;
 
                     case 1:
                         CursorPosition = (int)(m_MIN[axis] + (Math.Abs(m_currentMaxPosition[axis] - ControllerPosition) * (m_MAX[axis] - m_MIN[axis]) / (m_currentMaxPosition[axis] - m_currentMinPosition[axis])));
 
                         if (bRectangleCoord)
-                            CursorPosition -= (int)(m_positionRect.Height / 2);
+                            CursorPosition -= m_positionRect.Height / 2;
                         break;
                 }
             }
@@ -652,20 +651,20 @@ namespace Pelrevan.FCStepper.AppletToolBox
         /// <summary>
         /// Convert a cursor position to controller position
         /// </summary>
-        /// <param name="Type">X = 0, Y = 1</param>
+        /// <param name="axis">X = 0, Y = 1</param>
         /// <param name="CursorPosition">cursor position</param>
         /// <returns>controller position (mm or deg)</returns>
-        private double CursorPositionToControllerPosition(int Type, double CursorPosition)
+        private double CursorPositionToControllerPosition(int axis, double CursorPosition)
 		{
 			double ControllerPosition = 0;
-			int ITEM_MAX = TEMPO;
+			int ITEM_MAX = 100;
 
             //inversion du sens
-            if (m_negativeAxis[Type])
-                CursorPosition = m_MAX[Type] - CursorPosition + m_MIN[Type];
+            if (m_negativeAxis[axis])
+                CursorPosition = m_MAX[axis] - CursorPosition + m_MIN[axis];
 
             int row;
-            switch(Type)
+            switch(axis)
 			{
                 case 0:
                     row = (int)(ITEM_MAX * ((CursorPosition - m_MIN[0])) / (m_MAX[0] - m_MIN[0]));
@@ -681,7 +680,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                     break;
                 case 1:
                     //en y l 'origine du graphe est sur le max stage
-                    row = (int)(ITEM_MAX * ((double)(CursorPosition - m_MIN[1])) / (m_MAX[1] - m_MIN[1]));
+                    row = (int)(ITEM_MAX * ((CursorPosition - m_MIN[1])) / (m_MAX[1] - m_MIN[1]));
                     CursorPosition = ((m_MAX[1] - m_MIN[1]) * (row + 1 )) / ITEM_MAX;
 
                     if (CursorPosition >= m_MIN[1] && CursorPosition <= m_MAX[1])
@@ -802,7 +801,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 				{
 					// With X hidden, the cursor and its target are pinned to the horizontal centre
 					// on every paint.
-					m_positionRect.X = (int)(m_centerPoint.X - m_positionRect.Width / 2);
+					m_positionRect.X = m_centerPoint.X - m_positionRect.Width / 2;
 					m_cursorCurrentPosition[0] = m_centerPoint.X;
                     m_cursorTargetPosition[0] = m_centerPoint.X;
 
@@ -824,7 +823,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
 				}
 				else
 				{
-					m_positionRect.Y = (int)(m_centerPoint.Y - m_positionRect.Height / 2);
+					m_positionRect.Y = m_centerPoint.Y - m_positionRect.Height / 2;
 					m_cursorCurrentPosition[1] = m_centerPoint.Y;
                     m_cursorTargetPosition[1] = m_centerPoint.Y;
 
@@ -849,9 +848,9 @@ namespace Pelrevan.FCStepper.AppletToolBox
         private void UpdatePanelLimits()
 		{
 			// Save previous position
-            int[] ControllerPosition = new int[MAX_AXES];
-            ControllerPosition[0] = m_positionRect.X;
-            ControllerPosition[1] = m_positionRect.Y;
+            int[] cursorPosition = new int[MAX_AXES];
+            cursorPosition[0] = m_positionRect.X;
+            cursorPosition[1] = m_positionRect.Y;
 
             // Retrieve "real" position
 			m_positionRect.Height = CURSOR_HEIGHT;
@@ -883,7 +882,7 @@ namespace Pelrevan.FCStepper.AppletToolBox
                             // The first call may slide the window onto the stage position; the
                             // second gives the rectangle corner in that window.
                             m_cursorCurrentPosition[axis] = ControllerPositionToCursorPosition(axis, m_currentPosition[axis], true, false);
-                            ControllerPosition[axis] = ControllerPositionToCursorPosition(axis, m_currentPosition[axis], false, true);
+                            cursorPosition[axis] = ControllerPositionToCursorPosition(axis, m_currentPosition[axis], false, true);
 					}
 
                     double panelCenter = m_currentMinPosition[axis] + m_currentAmplitude[axis] / 2;
@@ -891,14 +890,14 @@ namespace Pelrevan.FCStepper.AppletToolBox
                     {
                         case 0:
                             //new rectangle position
-                            m_positionRect.X = ControllerPosition[axis];
+                            m_positionRect.X = cursorPosition[axis];
 
                             //label
                             labelAmplitudeX.Text = m_currentAmplitude[axis].ToString(STR_FORMAT_DOUBLE, CultureInfo.CurrentCulture.NumberFormat);
                             break;
                         case 1:
                             //new rectangle position
-                            m_positionRect.Y = ControllerPosition[axis];
+                            m_positionRect.Y = cursorPosition[axis];
 
                             labelAmplitudeY.Text = m_currentAmplitude[axis].ToString(STR_FORMAT_DOUBLE, CultureInfo.CurrentCulture.NumberFormat);
                             break;
